@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Adds nothing to PopUpAnimationBase. It is a separate type for this pop-up.
+/// </summary>
+public class StartGamePopUpAnimation : PopUpAnimationBase
+{
+}

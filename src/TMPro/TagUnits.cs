@@ -1,0 +1,12 @@
+namespace TMPro
+{
+	/// <summary>
+	/// Pixels is the zero value and therefore the default unit.
+	/// </summary>
+	public enum TagUnits
+	{
+		Pixels,
+		FontUnits,
+		Percentage
+	}
+}
