@@ -1,8 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// A scene marker that puts a pooled coin in its own place and then removes itself.
+/// A scene marker that puts a pooled coin in its own place and then removes itself. It wakes
+/// before the CurrencyBlock above it, which gathers the coins when it is enabled.
 /// </summary>
+[DefaultExecutionOrder(-100)]
 public class CoinSpawnPoint : TrickBehaviour2D
 {
     public bool IsRedCoin;

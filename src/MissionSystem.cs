@@ -176,6 +176,8 @@ public class MissionSystem : TrickBehaviour2D {
 
     public static void SetGoalState(bool checkVictory)
     {
+        UpdateTotalRemainingEnemies();
+        EvaluateMissionComplete(checkVictory);
     }
 
     /// <summary>
