@@ -94,10 +94,16 @@ public static class Scenes
             menu.MiniShopPopUp = Panel("MiniShopPopUp", canvas).gameObject;
             menu.LeaderBoardsPopUp = Panel("LeaderBoardsPopUp", canvas).gameObject;
             menu.CreditsPopUp = Panel("CreditsPopUp", canvas).gameObject;
-            var status = Panel("PurchaseStatusPopUp", canvas);
-            status.gameObject.AddComponent<PurchaseResultDialog>().StatusText = Go("Status", status.gameObject).AddComponent<TextMeshProUGUI>();
-            menu.PurchaseStatusPopUp = status.gameObject;
+            menu.PurchaseStatusPopUp = StatusPanel(canvas);
         });
+    }
+
+    /// <summary>The purchase-status pop-up: a panel with its PurchaseResultDialog text.</summary>
+    public static GameObject StatusPanel(GameObject parent)
+    {
+        var status = Panel("PurchaseStatusPopUp", parent);
+        status.gameObject.AddComponent<PurchaseResultDialog>().StatusText = Go("Status", status.gameObject).AddComponent<TextMeshProUGUI>();
+        return status.gameObject;
     }
 
     #endregion
@@ -153,6 +159,7 @@ public static class Scenes
         menu.RemainingEnemiesLabel = Go("RemainingEnemies", managers).AddComponent<TextMeshProUGUI>();
         menu.LevelWonPopUp = WonPanel(managers).gameObject;
         menu.LostGamePopUp = Panel("LostGamePopUp", managers).gameObject;
+        menu.PurchaseStatusPopUp = StatusPanel(managers);
         menu.KillCamOverlay = Go("KillCamOverlay", managers);
         menu.KillCamOverlay.SetActive(false);
 

@@ -48,7 +48,6 @@ public static class GlobalDeclarations
     public enum STATE
     {
         Game,
-        Paused,
         GameOver,
         MissionComplete
     }

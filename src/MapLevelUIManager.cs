@@ -21,14 +21,7 @@ public class MapLevelUIManager : TrickBehaviour2D
 
     public void OpenPurchaseStatusPopUp(GlobalDeclarations.PurchaseResult result, Action<string> callback)
     {
-        LevelPanelManager lpm = PurchaseStatusPopUp.GetComponent<LevelPanelManager>();
-        PurchaseResultDialog resultDialog = PurchaseStatusPopUp.GetComponent<PurchaseResultDialog>();
-        // Runs when the status dialog is closed.
-        lpm.CloseDialogCallback = callback;
-        resultDialog.SetStatus(result);
-
-        PurchaseStatusPopUp.SetActive(true);
-        lpm.OpenPanel();
+        PurchaseResultDialog.Open(PurchaseStatusPopUp, result, callback);
     }
 
     public void CloseOutOfCreditsPopUp()

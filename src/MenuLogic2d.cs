@@ -41,14 +41,7 @@ public class MenuLogic2d : TrickBehaviour2D
 
     public void OpenPurchaseStatusPopUp(GlobalDeclarations.PurchaseResult result, Action<string> callback)
     {
-        LevelPanelManager lpm = PurchaseStatusPopUp.GetComponent<LevelPanelManager>();
-        PurchaseResultDialog resultDialog = PurchaseStatusPopUp.GetComponent<PurchaseResultDialog>();
-        // The callback runs when the status dialog is closed.
-        lpm.CloseDialogCallback = callback;
-        resultDialog.SetStatus(result);
-
-        PurchaseStatusPopUp.SetActive(true);
-        lpm.OpenPanel();
+        PurchaseResultDialog.Open(PurchaseStatusPopUp, result, callback);
     }
 
     /// <summary>

@@ -1,4 +1,6 @@
+using System;
 using TMPro;
+using UnityEngine;
 
 /// <summary>
 /// The purchase-status pop-up's text, set from the result it reports.
@@ -6,6 +8,20 @@ using TMPro;
 public class PurchaseResultDialog : TrickBehaviour2D
 {
     public TextMeshProUGUI StatusText;
+
+    /// <summary>
+    /// Opens popUp, a purchase-status pop-up, showing result, as the main menu does; callback runs
+    /// when it is closed.
+    /// </summary>
+    public static void Open(GameObject popUp, GlobalDeclarations.PurchaseResult result, Action<string> callback)
+    {
+        LevelPanelManager lpm = popUp.GetComponent<LevelPanelManager>();
+        lpm.CloseDialogCallback = callback;
+        popUp.GetComponent<PurchaseResultDialog>().SetStatus(result);
+
+        popUp.SetActive(true);
+        lpm.OpenPanel();
+    }
 
     public void SetStatus(GlobalDeclarations.PurchaseResult result)
     {
