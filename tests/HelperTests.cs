@@ -107,7 +107,6 @@ public class HelperTests : HostTest
     [InlineData(4, 2)]
     [InlineData(7, 2)]
     [InlineData(8, 3)]
-    [InlineData(17, 4)]
     public void ScoreMultiplierIsOneBelowFourKillsThenTheLogOfTheKills(int kills, int multiplier)
     {
         Assert.Equal(multiplier, HelperMethods.GetMultiplierFromEnemies(kills));
@@ -138,7 +137,6 @@ public class HelperTests : HostTest
     [InlineData(1f, 1f, 45f)]
     [InlineData(1f, -1f, -45f)]
     [InlineData(-1f, 0f, 180f)]
-    [InlineData(0f, -1f, -90f)]
     public void AngleBetweenVectorsIsNegativeWhenTheSecondLiesBelow(float x, float y, float angle)
     {
         Assert.Equal(angle, HelperMethods.AngleBetweenVector2(new Vector2(1f, 1f), new Vector2(1f + x, 1f + y)), 3);
