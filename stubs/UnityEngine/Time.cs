@@ -59,9 +59,10 @@ namespace UnityEngine
         internal const int Seed = 12345;
         private static System.Random _rng = new System.Random(Seed);
 
-        /// <summary>From min (inclusive) to max (exclusive); min when max is not above it.</summary>
+        /// <summary>From min (inclusive) to max (exclusive); with max below min, from min down to just above max.</summary>
         public static int Range(int min, int max)
         {
+            if (max < min) return min - _rng.Next(0, min - max);
             return max > min ? _rng.Next(min, max) : min;
         }
 
