@@ -141,10 +141,13 @@ public class AdManager : TrickBehaviour2D
     }
 
     /// <summary>
-    /// Closed before any other outcome means skipped. The next video is loaded right away.
+    /// Closed before any other outcome means skipped. The sounds that the video paused resume, and
+    /// the next video is loaded right away.
     /// </summary>
     private void HandleAdClosed(object sender, EventArgs args)
     {
+        if (MusicManager.Instance != null) MusicManager.Instance.SetPause(false);
+
         EventHandler<EventArgs> callback = _skippedCallback;
         ClearCallbacks();
         if (callback != null) callback(sender, args);

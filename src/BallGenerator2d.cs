@@ -20,7 +20,7 @@ public class BallGenerator2d : TrickBehaviour2D
     #region private properties
 
     private List<Ball2d> _balls = new List<Ball2d>();
-    private Dictionary<Ball2d, Vector2> _pausedVelocities = new Dictionary<Ball2d, Vector2>();
+    private List<Ball2d> _pausedBalls = new List<Ball2d>();
 
     #endregion
 
@@ -87,7 +87,7 @@ public class BallGenerator2d : TrickBehaviour2D
     #region pause & slow motion
 
     /// <summary>
-    /// Holds every ball still, keeping its velocity for ResumeAllBalls.
+    /// Holds every ball still until ResumeAllBalls.
     /// </summary>
     public void PauseAllBalls()
     {
@@ -95,8 +95,7 @@ public class BallGenerator2d : TrickBehaviour2D
 
         foreach (var ball in _balls)
         {
-            if (!_pausedVelocities.ContainsKey(ball))
-                _pausedVelocities.Add(ball, ball.rigidbody2D.velocity);
+            _pausedBalls.Add(ball);
 
             ball.rigidbody2D.velocity = Vector2.zero;
             ball.rigidbody2D.isKinematic = true;
@@ -104,20 +103,20 @@ public class BallGenerator2d : TrickBehaviour2D
     }
 
     /// <summary>
-    /// Gives each held ball its velocity back; balls that were not held are left alone.
+    /// Lets each held ball move again, from the velocity its callers left it; balls that were not
+    /// held are left alone.
     /// </summary>
     public void ResumeAllBalls()
     {
-        foreach (var pair in _pausedVelocities)
+        foreach (var ball in _pausedBalls)
         {
-            if (pair.Key == null)
+            if (ball == null)
                 continue;
 
-            pair.Key.rigidbody2D.isKinematic = false;
-            pair.Key.rigidbody2D.velocity = pair.Value;
+            ball.rigidbody2D.isKinematic = false;
         }
 
-        _pausedVelocities.Clear();
+        _pausedBalls.Clear();
     }
 
     public void SetSlowMotionBalls(bool value)

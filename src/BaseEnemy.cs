@@ -173,7 +173,12 @@ public class BaseEnemy : CoreEnemy, IFreezeable
     {
         int points = Points * Ball2d.GlobalScoreMultiplier;
 
-        // Asked before the kill and the score are counted, as the prediction expects.
+        if (CountsTowardsWinning)
+        {
+            MissionSystem.KillCount++;
+        }
+
+        // Asked once the kill is counted and before the score is, as the prediction expects.
         if (!MissionSystem.KillCamShown && CameraZoom.Instance != null && MissionSystem.WillCompleteMission(points, CountsTowardsWinning))
         {
             MissionSystem.KillCamShown = true;
@@ -185,10 +190,6 @@ public class BaseEnemy : CoreEnemy, IFreezeable
         _isDying = true;
         ScoreManager.Instance.AddScore(points);
         ScoreManager.Instance.ShowScore(points, transform.position);
-        if (CountsTowardsWinning)
-        {
-            MissionSystem.KillCount++;
-        }
         LeaveFormation();
 
         collider2D.enabled = false;

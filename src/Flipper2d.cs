@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// A flipper turning about its own position between DownAngle and UpAngle. While it goes up it
-/// pushes a ball that hits it, harder and wider the nearer the hit is to its tip.
+/// pushes a ball that hits it, wider but weaker the nearer the hit is to its tip.
 /// </summary>
 public class Flipper2d : TrickBehaviour2D
 {

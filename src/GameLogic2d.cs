@@ -103,7 +103,8 @@ public class GameLogic2d : TrickBehaviour2D
     #region mission complete
 
     /// <summary>
-    /// Stops play and saves the stars and score at once; the level-won panel opens a little later.
+    /// Stops play and saves the stars and score at once; the level-won panel opens a little later,
+    /// once the kill camera has ended.
     /// </summary>
     public void StartMissionCompleteProcess()
     {
@@ -122,6 +123,10 @@ public class GameLogic2d : TrickBehaviour2D
     private IEnumerator OpenLevelWonPanel(int stars, int score)
     {
         yield return new WaitForSecondsRealtime(LevelWonPanelDelay);
+
+        // The kill camera lets the balls go when it ends, so the panel waits for it.
+        while (MissionSystem.KillCamShown && CameraZoom.Instance != null && CameraZoom.Instance.enabled)
+            yield return null;
 
         BallGenerator2d.Instance.PauseAllBalls();
 

@@ -26,7 +26,7 @@ public class InteractableLight : TrickBehaviour2D
         if (collider.CompareTag("BALL"))
         {
             SetActive(true);
-            MyManager.RaiseInteractionEvent();
+            if (MyManager != null) MyManager.RaiseInteractionEvent();
         }
     }
 }

@@ -98,9 +98,12 @@ public class MusicManager : TrickBehaviour2D
         return true;
     }
 
+    /// <summary>
+    /// An index this manager doesn't hold stops nothing.
+    /// </summary>
     public void StopSound(int index)
     {
-        _sources[index].Stop();
+        if (index >= 0 && index < _sources.Count) _sources[index].Stop();
     }
 
     /// <summary>

@@ -20,9 +20,15 @@ public class ScoreManager : TrickBehaviour2D
         _currentScore = 0;
     }
 
+    /// <summary>
+    /// While a mission runs, the points are weighed against its objectives at once.
+    /// </summary>
     public void AddScore(int points)
     {
         _currentScore += points;
+
+        if (MissionSystem.Instance != null)
+            MissionSystem.SetGoalState(false);
     }
 
     public int GetCurrentScore()

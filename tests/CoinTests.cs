@@ -122,10 +122,13 @@ public class CoinTests : HostTest
         Assert.Equal("MultiBallGate_3", Host.PlayedState(gateAnimator));
         Assert.True(light.enabled);
 
+        ball.GetComponent<Rigidbody2D>().velocity = new Vector2(3f, 4f);
         Host.Touch(ball, gate);
         Host.Run(0.4f);
         Assert.Equal(center.transform.position, ball.transform.position);
-        Host.Run(3.1f);
+        Host.Run(1.2f);
+        Assert.Equal(0f, ball.GetComponent<Rigidbody2D>().velocity.x);
+        Host.Run(1.9f);
         Assert.Equal(3, All<Ball2d>().Length);
         Assert.True(BallGenerator2d.Instance.IsMultiBall && extra.activeSelf);
         Assert.Equal(GlobalDeclarations.MultiBallOrthoSize, Camera.main.orthographicSize);

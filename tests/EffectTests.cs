@@ -231,12 +231,15 @@ public class EffectTests : HostTest
                 var parent = Scenes.Go("Parent");
                 var burst = Scenes.Go("Burst", parent).AddComponent<ParticleSystem>();
                 burst.gameObject.AddComponent<AutoDestroyParticleSystem>().DestroyParent = true;
+                var settings = burst.main;
+                settings.loop = false;
+                settings.duration = 0.1f;
                 Time.timeScale = 0f;
-                Host.Frame();
-                Assert.False(system.isPlaying);
+                Host.Run(0.2f);
+                Assert.True(!system.isPlaying && Math.Abs(system.time - 0.2f) < 1e-4f);
                 Assert.True(parent != null && burst.isPlaying);
-                burst.Stop();
-                Host.Frame();
+                Time.timeScale = 1f;
+                Host.Run(0.12f);
                 Assert.True(parent == null);
                 break;
         }

@@ -9,13 +9,14 @@ public class EnemyTests : HostTest
     const GlobalDeclarations.EnemyProjectileType Laser = GlobalDeclarations.EnemyProjectileType.Laser;
 
     /// <summary>The play scene on a level won by killing totalEnemies, with the freeze manager and enemy shots.</summary>
-    static void Level(int totalEnemies)
+    static void Level(int totalEnemies, Action<LevelController> set = null)
     {
         Scenes.AddLevelResources(0);
         var level = ((GameObject)Resources.Load(GlobalDeclarations.LevelResourcesFolder + "/Level10000_1")).GetComponent<LevelController>();
         level.Missions = new[] { GlobalDeclarations.MissionType.Default };
         level.VictoryType = GlobalDeclarations.VictoryType.KillAmmount;
         level.TotalEnemies = totalEnemies;
+        if (set != null) set(level);
         PlayerPrefs.SetInt("LevelNumber", 10000);
         Scenes.BuildPlay();
         MissionSystem.Instance.gameObject.AddComponent<FreezeLogic>();
@@ -123,6 +124,38 @@ public class EnemyTests : HostTest
         Assert.Equal(10f, Camera.main.orthographicSize);
         Assert.Equal(1f, Camera.main.GetComponent<AudioSource>().pitch);
         Assert.False(MenuLogic2d.Instance.KillCamOverlay.activeSelf);
+    }
+
+    [Fact]
+    public void SweepWinStartsTheKillCameraAndTheWonPanelWaitsForItWithTheBallsHeld()
+    {
+        Level(0, l =>
+        {
+            l.Missions = new[] { GlobalDeclarations.MissionType.MakeXPoints };
+            l.DefeatRemainingEnemies = true;
+        });
+        var zoom = KillCamera();
+        var group = Group(2);
+        Host.Run(2.1f);
+        var ball = BallGenerator2d.Instance.SpawnBallAtPosition(Vector3.zero, Vector2.zero);
+        ScoreManager.Instance.AddScore(1);
+        Assert.True(MissionSystem.WaitingForRemainingEnemiesToBeDefeated());
+        var enemies = Alive(group);
+        Kill(enemies[0]);
+        Kill(enemies[1]);
+        Assert.True(zoom.enabled && MissionSystem.IsMissionAccomplished());
+
+        var panel = MenuLogic2d.Instance.LevelWonPopUp;
+        for (int i = 0; i < 1000 && zoom.enabled; i++)
+        {
+            Assert.False(panel.activeSelf);
+            Host.Frame();
+        }
+        Host.Frame();
+        Assert.True(panel.activeSelf);
+        Vector3 held = ball.transform.position;
+        Host.Run(0.5f);
+        Assert.Equal(held, ball.transform.position);
     }
 
     [Fact]

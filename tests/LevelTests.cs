@@ -48,9 +48,8 @@ public class LevelTests : HostTest
         var hud = GameHudController.Instance;
         MissionSystem.AddToKillAmmountIfNeeded(2);
 
-        ScoreManager.Instance.AddScore(1500);
         MissionSystem.KillCount = 1;
-        MissionSystem.SetGoalState(false);
+        ScoreManager.Instance.AddScore(1500);
         Assert.Equal(new[] { false, true, false }, new[] { MissionSystem.IsObjectiveComplete(0), MissionSystem.IsObjectiveComplete(1), MissionSystem.IsObjectiveComplete(2) });
         Assert.Equal("1", MenuLogic2d.Instance.RemainingEnemiesLabel.text);
         Assert.Equal("OBJECTIVE COMPLETE: MAKE 1000 POINTS", hud.MissionCompleteLabel.text);
@@ -65,6 +64,10 @@ public class LevelTests : HostTest
         Assert.Equal(2, StoredStars);
         Assert.Equal(1500, new PlayerPrefsMapProgressManager().LoadLevelScore(10000));
         Assert.Equal(1500, PinballCadetMissionManager.GetHighScore());
+        Host.Run(4.2f);
+        var won = MenuLogic2d.Instance.LevelWonPopUp.GetComponent<LevelPanelManager>();
+        Assert.Equal(new[] { 1f, 1f, 0f }, new[] { won.Star1.color.a, won.Star2.color.a, won.Star3.color.a });
+        Assert.Equal("1500", won.TextMeshLevelScore.text);
     }
 
     [Fact]

@@ -94,6 +94,21 @@ public class MapTests : HostTest
     }
 
     [Fact]
+    public void RetryWhileTheWonPanelCountsUpLoadsTheLevelAgain()
+    {
+        Scenes.AddLevelResources(0);
+        PlayerPrefs.SetInt("LevelNumber", 10000);
+        Host.AddScene(Scenes.Play, Scenes.BuildPlay);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.Play);
+        Host.Frame();
+        MenuLogic2d.Instance.OpenLevelWonPopUp(3, "LEVEL 3", 1, 1500, 40);
+        Host.Run(1f);
+        MenuLogic2d.Instance.ForceReload();
+        Host.Run(2f);
+        Assert.False(MenuLogic2d.Instance.LevelWonPopUp.activeSelf);
+    }
+
+    [Fact]
     public void MapLevelPanelShowsTheScoreAtOnceAndLocksScrollingUntilASecondAfterClosing()
     {
         var map = Map();

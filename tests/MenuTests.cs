@@ -176,6 +176,9 @@ public class MenuTests : HostTest
         Host.Run(0.5f);
         Assert.Equal("2", credits.text);
         Assert.Contains(next.text, new[] { "10:30", "10:29" });
+        PlayerPrefs.SetString("NextCreditTime", DateTime.Now.AddMinutes(3.25).Ticks.ToString());
+        Host.Frame();
+        Assert.Contains(next.text, new[] { "03:15", "03:14" });
         Assert.True(popUp.activeSelf);
         PlayerPrefs.SetInt("InfiniteCredits", 1);
         Host.Run(0.4f);
@@ -271,5 +274,7 @@ public class MenuTests : HostTest
         Assert.Equal("+ 40", won.GetComponent<LevelPanelManager>().TextMeshLevelCoins.text);
         Assert.Equal(GameLogic2d.Instance.Balls + 1, GameLogic2d.Instance.GetRemainingBalls());
         Assert.True(GameLogic2d.Instance.BallLauncher.activeSelf);
+        won.GetComponent<LevelPanelManager>().ClosePanel();
+        Assert.Contains(MusicManager.Instance.GetComponentsInChildren<AudioSource>(), s => s.isPlaying && s.clip.name == "swoosh");
     }
 }

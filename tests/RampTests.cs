@@ -144,7 +144,7 @@ public class RampTests : HostTest
         Host.Run(0.8f);
         Assert.True(road.IsOn);
 
-        lightSwitch.SetActive(true);
+        Host.Touch(ball, lightSwitch.gameObject);
         // A second leave finds the road off and must not move the ramp again.
         Host.Leave(ball, end.gameObject);
         Host.Leave(ball, end.gameObject);

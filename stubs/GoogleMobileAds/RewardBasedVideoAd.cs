@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads plugin (GoogleMobileAds.Api): a plain stand-in for an ad service,
-// no network and no video. A rewarded video loads at once and, when shown, opens, starts, rewards
+// no network and no video. A rewarded video loads at once and, when shown, starts, rewards
 // and closes in that order. A test may set RewardBasedVideoAd.FailNextLoad to make the next load fail.
 using System;
 
@@ -22,8 +22,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     public class AdFailedToLoadEventArgs : EventArgs
@@ -45,7 +43,6 @@ namespace GoogleMobileAds.Api
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
@@ -93,9 +90,8 @@ namespace GoogleMobileAds.Api
         {
             if (!_loaded) return;
             _loaded = false;
-            if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
             if (OnAdStarted != null) OnAdStarted(this, EventArgs.Empty);
-            if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "Reward", Amount = 1 });
+            if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
     }

@@ -62,8 +62,6 @@ namespace UnityEngine
         {
             for (int i = 0; i < positions.Length && i < _positions.Length; i++) _positions[i] = positions[i];
         }
-
-        public Vector3 GetPosition(int index) { return _positions[index]; }
     }
 
     public class TrailRenderer : Renderer
@@ -74,27 +72,55 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Plays on activation (playOnAwake) until stopped; Simulate leaves it paused, as Unity.</summary>
+    /// <summary>
+    /// Plays on activation (playOnAwake) from time 0, its time going on with the frame's scaled time;
+    /// Simulate adds its own time and leaves it paused, as Unity. A system that doesn't loop stops
+    /// once its time reaches its duration.
+    /// </summary>
     [RequireComponent(typeof(ParticleSystemRenderer))]
     public sealed class ParticleSystem : Component
     {
         private Color _startColor = Color.white;
+        private float _duration = 5f;
+        private bool _loop = true;
         [System.NonSerialized] private bool _playing;
+        [System.NonSerialized] private float _time;
 
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get { return _playing; } }
+        public float time { get { return _time; } }
         public bool enableEmission { get; set; } = true;
         public MainModule main { get { return new MainModule(this); } }
 
-        public void Play(bool withChildren = true) { ForEach(withChildren, p => p._playing = true); }
-
-        public void Stop(bool withChildren = true) { ForEach(withChildren, p => p._playing = false); }
-
-        public void Simulate(float t, bool withChildren, bool restart) { ForEach(withChildren, p => p._playing = false); }
+        public void Simulate(float t, bool withChildren, bool restart)
+        {
+            ForEach(withChildren, p =>
+            {
+                p._playing = false;
+                if (restart) p._time = 0f;
+                p.Advance(t);
+            });
+        }
 
         internal override void OnActiveChanged(bool active)
         {
             _playing = active && playOnAwake;
+            _time = 0f;
+        }
+
+        internal override void FrameTick()
+        {
+            if (_playing) Advance(Time.deltaTime);
+        }
+
+        private void Advance(float t)
+        {
+            _time += t;
+            if (!_loop && _time >= _duration)
+            {
+                _time = _duration;
+                _playing = false;
+            }
         }
 
         private void ForEach(bool withChildren, System.Action<ParticleSystem> action)
@@ -103,7 +129,7 @@ namespace UnityEngine
             else foreach (ParticleSystem p in gameObject.GetComponentsInChildren<ParticleSystem>(true)) action(p);
         }
 
-        /// <summary>A view of the system: setting startColor writes through to it.</summary>
+        /// <summary>A view of the system: setting startColor, duration or loop writes through to it.</summary>
         public struct MainModule
         {
             private readonly ParticleSystem _system;
@@ -114,6 +140,18 @@ namespace UnityEngine
             {
                 get { return new MinMaxGradient(_system._startColor); }
                 set { _system._startColor = value.color; }
+            }
+
+            public float duration
+            {
+                get { return _system._duration; }
+                set { _system._duration = value; }
+            }
+
+            public bool loop
+            {
+                get { return _system._loop; }
+                set { _system._loop = value; }
             }
         }
 
