@@ -92,10 +92,8 @@ public class LevelTests : HostTest
         Assert.Equal("NEXT: MAKE 100 POINTS", GameHudController.Instance.NextObjectiveLabel.text);
 
         ScoreManager.Instance.AddScore(100);
-        MissionSystem.SetGoalState(false);
         Assert.False(MissionSystem.IsObjectiveComplete(1));
         ScoreManager.Instance.AddScore(1);
-        MissionSystem.SetGoalState(false);
         Assert.True(MissionSystem.WaitingForRemainingEnemiesToBeDefeated());
         Assert.False(MissionSystem.IsMissionAccomplished());
         Assert.Equal("NEXT: COLLECT THE BONUSES", GameHudController.Instance.NextObjectiveLabel.text);
@@ -117,9 +115,8 @@ public class LevelTests : HostTest
             l.TargetScore = 100;
             l.TotalEnemies = 2;
         });
-        ScoreManager.Instance.AddScore(90);
         MissionSystem.KillCount = 1;
-        MissionSystem.SetGoalState(false);
+        ScoreManager.Instance.AddScore(90);
         Assert.False(MissionSystem.WillCompleteMission(10, false));
         Assert.True(MissionSystem.WillCompleteMission(11, false));
         Assert.True(MissionSystem.WillCompleteMission(0, true));

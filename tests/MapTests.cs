@@ -66,7 +66,6 @@ public class MapTests : HostTest
         missions.CompletedMarks = Enumerable.Range(0, 3).Select(i => Scenes.Go("Done" + i, missions.gameObject)).ToArray();
         Host.Run(0.04f);
         ScoreManager.Instance.AddScore(1500);
-        MissionSystem.SetGoalState(false);
 
         Time.timeScale = 0;
         MenuLogic2d.Instance.OpenLevelWonPopUp(3, "LEVEL 3", 1, 1500, 40);
