@@ -34,6 +34,7 @@ public class AnimatorEnabler : TrickBehaviour2D
         }
 
         _animator.enabled = false;
+        _image.enabled = false;
 
         StartCoroutine(EnableAnimatorIn(Delay));
     }

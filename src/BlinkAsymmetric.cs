@@ -26,7 +26,7 @@ public class BlinkAsymmetric : TrickBehaviour2D
         BlinkingObject.SetActive(InitialState);
         _state = InitialState;
 
-        float delay = _state ? BlinkDurationOff : BlinkDurationOn;
+        float delay = _state ? BlinkDurationOn : BlinkDurationOff;
 
         Invoke("DoBlink", delay);
     }
@@ -41,7 +41,7 @@ public class BlinkAsymmetric : TrickBehaviour2D
         _state = !_state;
         BlinkingObject.SetActive(_state);
 
-        float delay = _state ? BlinkDurationOff : BlinkDurationOn;
+        float delay = _state ? BlinkDurationOn : BlinkDurationOff;
         // Each call schedules the next one, so the cycle runs until OnDisable cancels it.
         Invoke("DoBlink", delay);
     }

@@ -207,9 +207,7 @@ public class CameraZoom : TrickBehaviour2D
         _zoomTarget = null;
 
         _zoomIn = false;
-        // _zoomOut stays true, so IsActivated still reports true; LateUpdate stops because the
-        // component is disabled below.
-        _zoomOut = true;
+        _zoomOut = false;
 
         Camera.main.orthographicSize = _originalZoom;
         Time.timeScale = 1f;

@@ -136,8 +136,10 @@ public class CircularPath : TrickBehaviour2D, IFollowPath
     }
 
     Vector3 IFollowPath.GetPathInitialPosition() {
-        // After every slot has been filled once, this index points past the end of the array.
-        return PathPoints[_currentPosition].transform.position;
+        // Once every slot has been filled, the next walker goes to the first free slot, as in
+        // PutOnPath; with none free, the first point is given.
+        int slot = _currentPosition < PathPoints.Count() ? _currentPosition : Array.FindIndex(_pathWalkersPositions, w => w == null || w.Dying());
+        return PathPoints[Mathf.Max(slot, 0)].transform.position;
     }
 
     void PutOnPath(GameObject pathWalker) {

@@ -30,6 +30,7 @@ public class CurrencyBlock : TrickBehaviour2D
 
     private void InitializeGroup()
     {
+        _collected = 0;
         if (_allChildren == null)
         {
             // The children are gathered only once and then reused. Only objects tagged CURRENCY
@@ -65,7 +66,7 @@ public class CurrencyBlock : TrickBehaviour2D
     {
         _collected++;
         // The group finishes when the count reaches the number of tagged children. _collected is
-        // set to zero only in Start, not when the block is enabled again.
+        // set to zero each time the block is enabled.
         if (_collected < _allChildren.Count())
         {
             return;
@@ -86,8 +87,7 @@ public class CurrencyBlock : TrickBehaviour2D
         }
         if (DestroyOnDeath)
         {
-            // Only this component is destroyed; the GameObject and its coins stay in the scene.
-            Destroy(this);
+            Destroy(gameObject);
         }
         else
         {

@@ -81,7 +81,9 @@ public sealed class EnemyGroupController : EnemyControllerBase, IFreezeable {
         }
         _canChangeDirection = true;
         CancelInvoke("UpdateBombLogic");
-        InvokeRepeating("UpdateBombLogic", _timeToMove, TimeBetweenShots);
+        if (GameLogic2d.IsShootingEnabled && Shoots) {
+            InvokeRepeating("UpdateBombLogic", _timeToMove, TimeBetweenShots);
+        }
     }
 
     public void SetInfiniteGroup() {
@@ -262,6 +264,9 @@ public sealed class EnemyGroupController : EnemyControllerBase, IFreezeable {
 
         EnableDeathObjects();
         _isDead = true;
+        if (_spawnPointCopy != null) {
+            Destroy(_spawnPointCopy);
+        }
 
         // The short delay lets the death effects that were just enabled begin before the group
         // goes away.
@@ -364,7 +369,7 @@ public sealed class EnemyGroupController : EnemyControllerBase, IFreezeable {
         yield return new WaitForSeconds(delay);
 
         if (_allChildren.Count().Equals(0)) {
-            yield return null;
+            yield break;
         }
         if (EveryoneShoots) {
             foreach (BaseEnemy child in _allChildren) {

@@ -18,11 +18,13 @@ public class EnemyProjectile : TrickBehaviour2D , IFreezeable
     private int _hitCount;
     private GameObject _targetLock;
     private Vector3 _initialScale;
+    private float _initialGravityScale;
     private bool _destroyed;
 
 	public override void Awake () {
         base.Awake();
         _initialScale = transform.localScale;
+        _initialGravityScale = rigidbody2D.gravityScale;
         _destroyed = false;
 	}
 
@@ -33,12 +35,13 @@ public class EnemyProjectile : TrickBehaviour2D , IFreezeable
 
     private void OnEnable()
     {
-        // Pooled shots are reused, so the destroyed flag, the hit count, any tweens and the scale
-        // are reset each time one is enabled.
+        // Pooled shots are reused, so the destroyed flag, the hit count, any tweens, the scale and
+        // the gravity are reset each time one is enabled.
         _destroyed = false;
         _hitCount = 0;
         transform.DOKill();
         transform.localScale = _initialScale;
+        rigidbody2D.gravityScale = _initialGravityScale;
     }
 
     private void OnTriggerEnter2D(Collider2D collider)
@@ -100,7 +103,7 @@ public class EnemyProjectile : TrickBehaviour2D , IFreezeable
         transform.DOScale(gameObject.transform.localScale * 0.9f, .5f);
         var rotatevalue = Quaternion.FromToRotation(transform.up, firstContactPoint.normal);
         // Turns the shot's up axis to face along the surface normal at the first contact.
-        transform.DORotate(rotatevalue.eulerAngles, 0.2f);
+        transform.DORotate((rotatevalue * transform.rotation).eulerAngles, 0.2f);
         GameObject splatter = LeaveSplatter(collidingObject, firstContactPoint.point);
         GameObject spit = TrickPoolManager.Instance.GetSpitParticles();
         spit.SetActive(true);
@@ -127,13 +130,16 @@ public class EnemyProjectile : TrickBehaviour2D , IFreezeable
         {
             return;
         }
-        // A destructible surface never explodes the shot, whatever the hit count. The splatter
-        // read here is null unless the shot is a laser.
+        // A destructible surface never explodes the shot, whatever the hit count. Only a laser
+        // leaves a splatter to lower.
         if (collidingObject.tag.Equals("DESTRUCTIBLE"))
         {
-            var splatterPosition = splatter.transform.position;
-            splatterPosition.y -= transform.lossyScale.y / 3;
-            splatter.transform.position = splatterPosition;
+            if (splatter != null)
+            {
+                var splatterPosition = splatter.transform.position;
+                splatterPosition.y -= transform.lossyScale.y / 3;
+                splatter.transform.position = splatterPosition;
+            }
             return;
         }
  	    Explode();

@@ -29,6 +29,7 @@ public class EnergyBlock : TrickBehaviour2D
 
     private void InitializeGroup()
     {
+        _collected = 0;
         if (_allChildren == null)
         {
             // Children are gathered only once, at the first start, so orbs parented here later are
@@ -86,7 +87,7 @@ public class EnergyBlock : TrickBehaviour2D
         if (DestroyOnDeath)
         {
             // When DestroyOnDeath is off, the block stays active after the group finishes.
-            Destroy(this);
+            Destroy(gameObject);
         }
     }
 }

@@ -74,10 +74,10 @@ public static class HelperMethods
         Vector3 explosionPosition,
         float explosionRadius)
     {
-        // Linear falloff: the factor is 1 at the explosion centre and 0 at explosionRadius. For
-        // example, radius 5 at distance 2 gives 1 - 0.4 = 0.6.
+        // Linear falloff: the factor is 1 at the explosion centre and 0 at explosionRadius and
+        // beyond. For example, radius 5 at distance 2 gives 1 - 0.4 = 0.6.
         Vector3 dir = (body.transform.position - explosionPosition);
-        float wearoff = 1 - (dir.magnitude / explosionRadius);
+        float wearoff = Mathf.Clamp01(1 - (dir.magnitude / explosionRadius));
 
         body.AddForce(dir.normalized * explosionForce * wearoff);
     }
@@ -95,7 +95,7 @@ public static class HelperMethods
     {
 
         Vector3 dir = (body.transform.position - explosionPosition);
-        float wearoff = 1 - (dir.magnitude / explosionRadius);
+        float wearoff = Mathf.Clamp01(1 - (dir.magnitude / explosionRadius));
         Vector3 baseForce = dir.normalized * explosionForce * wearoff;
         body.AddForce(baseForce);
 
@@ -228,7 +228,7 @@ public static class HelperMethods
         Vector2 power = (next.Power - prev.Power) * (percentage) + prev.Power;
         var result = new FlipperSetting
         {
-            Percentage = percentage,
+            Percentage = flipperPercentage,
             Angle = angle,
             Power = power
         };

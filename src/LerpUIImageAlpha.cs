@@ -22,7 +22,7 @@ public class LerpUIImageAlpha : TrickBehaviour2D
 		}
 
 		_UIImage.color = FromColor;
-		_UIImage.DOColor(ToColor, 1).OnComplete(DisableGameObject);
+		_UIImage.DOColor(ToColor, LerpDuration).OnComplete(DisableGameObject);
 
 	}
 

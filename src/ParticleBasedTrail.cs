@@ -87,8 +87,7 @@ public class ParticleBasedTrail : TrickBehaviour2D
 		{
 			GameObject trailObject = _trailObjectsInUse[i];
 			
-			if(_cachedSpriteRenderer == null)
-				_cachedSpriteRenderer = trailObject.GetComponent<SpriteRenderer>();
+			_cachedSpriteRenderer = trailObject.GetComponent<SpriteRenderer>();
 			
 			int currentSortOrder = _cachedSpriteRenderer.sortingOrder;
 			_cachedSpriteRenderer.sortingOrder = currentSortOrder - 1;

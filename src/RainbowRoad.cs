@@ -142,6 +142,8 @@ public class RainbowRoad : TrickBehaviour2D {
     public void TurnOff () 
     {
         IsOn = false;
+        // Stops a turn-on still lighting steps, so it cannot start the cycling afterwards.
+        StopAllCoroutines();
         StartCoroutine(TurnOffSteps());
     }
     #endregion
@@ -178,6 +180,8 @@ public class RainbowRoad : TrickBehaviour2D {
         CancelInvoke();
         for(int i = 0; i < _stepQty; i++)
         {
+            // A glow tween left from the turn-on would repaint the step.
+            _steps[i].GetComponent<SpriteRenderer>().DOKill();
             _steps[i].GetComponent<SpriteRenderer>().color = OffColor;
 
             var playedSound = false;

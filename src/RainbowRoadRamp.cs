@@ -48,9 +48,8 @@ public class RainbowRoadRamp : TrickBehaviour2D
 
     public void DisableRamp()
     {
-        // IsOn acts as the guard against a double disable that would move the ramp twice. This
-        // reads RainbowRoad before the null checks below.
-        if (!RainbowRoad.IsOn)
+        // IsOn acts as the guard against a double disable that would move the ramp twice.
+        if (RainbowRoad != null && !RainbowRoad.IsOn)
             return;
 
         transform.DOMove(transform.position - MoveDistanceOnEnable, 1);

@@ -126,6 +126,7 @@ public class RobotArmAnimation : TrickBehaviour2D
 		Invoke("EnableArm", _entranceAnimation.length * 0.5f);
 		
 		ReleaseText.SetActive(false);
+		TouchText.SetActive(true);
 		
 		// Paired with the removal in OnDisable, so the final SetActive(false) stops touch
 		// handling.

@@ -32,7 +32,7 @@ public class Score : TrickBehaviour2D
         CancelInvoke();
 
         ScoreAnimation.transform.localScale = Vector3.one;
-        ScoreAnimation.transform.position = Vector3.zero;
+        ScoreAnimation.transform.localPosition = Vector3.zero;
 
         for (int i = 0; i < ScoreSprites.Length; i++)
         {

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Pulses an Image's colour toward GlowMax while enabled; disabling shows the plain colour without
-/// the glow material and hides the related indicator.
+/// Pulses an Image's colour between GlowMax and GlowMin while enabled; disabling shows the plain
+/// colour without the glow material and hides the related indicator.
 /// </summary>
 public class ShaderBasedGlow : TrickBehaviour2D
 {
@@ -83,7 +83,9 @@ public class ShaderBasedGlow : TrickBehaviour2D
 
             if (_enabled)
             {
-                _image.DOColor(GlowMax, GlowDuration);
+                // Alternates between GlowMax and GlowMin, one tween per cycle.
+                _image.DOColor(_currentColor, GlowDuration);
+                _currentColor = _currentColor == GlowMax ? GlowMin : GlowMax;
             }
             else
             {

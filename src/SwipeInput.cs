@@ -71,7 +71,7 @@ public class SwipeInput : TrickBehaviour2D
                                     MenuLogic2d.Instance.PressInvadersTiltButton(Vector3.up);
                                 }
                                 else {
-                                    MenuLogic2d.Instance.PressInvadersTiltButton(Vector3.up);
+                                    MenuLogic2d.Instance.PressInvadersTiltButton(Vector3.down);
                                 }
                             }
                         }

@@ -33,8 +33,8 @@ public class ZoomTowards : TrickBehaviour2D
         // Only zooms in. It stops once the size reaches ZoomedInSize.
         if (_zoomIn && Camera.main.orthographicSize > ZoomedInSize)
         {
-            // Dividing by timeScale keeps the zoom rate in real time when the game is slowed.
-            Camera.main.orthographicSize = Mathf.MoveTowards(Camera.main.orthographicSize, ZoomedInSize, SmoothCameraZoomSpeed * Time.deltaTime / Time.timeScale);
+            // Unscaled time keeps the zoom rate in real time when the game is slowed or paused.
+            Camera.main.orthographicSize = Mathf.MoveTowards(Camera.main.orthographicSize, ZoomedInSize, SmoothCameraZoomSpeed * Time.unscaledDeltaTime);
         }
     }
 
@@ -46,7 +46,7 @@ public class ZoomTowards : TrickBehaviour2D
 		// Adds the target with full horizontal and vertical influence and no transition time.
 		// Every call adds another target.
 		_proCamera2D.AddCameraTarget(_zoomTarget.transform, 1f, 1f, 0f);
-		_zoomIn = true;
+		_zoomIn = value;
 		_proCamera2D.VerticalFollowSmoothness = 0.1f;
 	}
 }

@@ -60,13 +60,19 @@ public class BoardTests : HostTest
 
         var ball = Body(Ball());
         Scenes.Go("Swipe").AddComponent<SwipeInput>();
-        Host.BeginTouch(1, new Vector2(100, 100));
-        Host.Frame();
-        Host.MoveTouch(1, new Vector2(100, 400));
-        Host.Frame();
-        Host.EndTouch(1);
-        Host.Frame();
+        System.Action<int, float, float> swipe = (finger, fromY, toY) =>
+        {
+            Host.BeginTouch(finger, new Vector2(100, fromY));
+            Host.Frame();
+            Host.MoveTouch(finger, new Vector2(100, toY));
+            Host.Frame();
+            Host.EndTouch(finger);
+            Host.Frame();
+        };
+        swipe(1, 100, 400);
         Assert.Equal(new Vector2(0f, MenuLogic2d.Instance.TiltForce), ball.velocity);
+        swipe(2, 400, 100);
+        Assert.Equal(Vector2.zero, ball.velocity);
     }
 
     [Fact]

@@ -107,8 +107,10 @@ public class CameraTests : HostTest
         zoom.ZoomedInSize = 4f;
         Host.Frame();
         zoom.SetZooming(true, ball, 50f);
+        Time.timeScale = 0f;
         Host.Run(0.3f);
         Assert.Equal(4f, camera.orthographicSize);
+        Time.timeScale = 1f;
 
         var canvas = Scenes.Go("Canvas").AddComponent<Canvas>();
         canvas.gameObject.AddComponent<CanvasCameraLocator>();

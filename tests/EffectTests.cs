@@ -87,7 +87,7 @@ public class EffectTests : HostTest
                 break;
             case "LerpUIImageAlpha":
                 var image = go.AddComponent<Image>();
-                Scenes.Wired<LerpUIImageAlpha>(go, l => { l.FromColor = new Color(1f, 1f, 1f, 0.4f); l.ToColor = Clear; l.DisableAtEnd = true; });
+                Scenes.Wired<LerpUIImageAlpha>(go, l => { l.LerpDuration = 1f; l.FromColor = new Color(1f, 1f, 1f, 0.4f); l.ToColor = Clear; l.DisableAtEnd = true; });
                 Assert.Equal(0.8f, image.color.a, 3);
                 Until(1.04f);
                 Assert.False(go.activeSelf);
@@ -110,8 +110,10 @@ public class EffectTests : HostTest
                 var glowing = go.AddComponent<Image>();
                 var glowMaterial = glowing.material = new Material(glowing.material);
                 target.SetActive(false);
-                var glow = Scenes.Wired<ShaderBasedGlow>(go, g => { g.GlowMax = Red; g.GlowDuration = 0.2f; g.RelatedIndicator = target; });
-                Until(0.24f);
+                var glow = Scenes.Wired<ShaderBasedGlow>(go, g => { g.GlowMax = Red; g.GlowMin = Blue; g.GlowDuration = 0.2f; g.RelatedIndicator = target; });
+                Until(0.38f);
+                Assert.Equal(Blue, glowing.color);
+                Until(0.58f);
                 Assert.Equal(Red, glowing.color);
                 Assert.True(target.activeSelf);
                 glow.SetGlowEnabled(false);
@@ -195,6 +197,9 @@ public class EffectTests : HostTest
                 var sprites = Live<SpriteRenderer>().Where(s => s.name == "Sprite Trail").ToArray();
                 Assert.Equal(new[] { 3f, 4f, 5f }, sprites.Select(s => s.transform.position.y).OrderBy(y => y));
                 Assert.All(sprites, s => Assert.True(s.color == Red && Math.Abs(s.transform.eulerAngles.z - 90f) < 1e-3f));
+                // The older a sprite, the lower it sorts.
+                Assert.Equal(3, sprites.Select(s => s.sortingOrder).Distinct().Count());
+                Assert.Equal(sprites.OrderBy(s => s.transform.position.y), sprites.OrderBy(s => s.sortingOrder));
                 Until(0.5f);
                 Assert.Empty(Live<AnimatedTrailParticle>());
                 go.transform.position = new Vector3(1f, 5f, 0f);

@@ -123,7 +123,7 @@ public class EnemyTests : HostTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(10f, Camera.main.orthographicSize);
         Assert.Equal(1f, Camera.main.GetComponent<AudioSource>().pitch);
-        Assert.False(MenuLogic2d.Instance.KillCamOverlay.activeSelf);
+        Assert.False(MenuLogic2d.Instance.KillCamOverlay.activeSelf || zoom.IsActivated());
     }
 
     [Fact]
@@ -206,6 +206,14 @@ public class EnemyTests : HostTest
         Assert.Equal(GlobalDeclarations.STATE.MissionComplete, GameLogic2d.Instance.State);
         Host.Run(0.6f);
         Assert.True(group == null);
+
+        var quiet = Group(1);
+        Host.Run(2.2f);
+        int shots = Shots();
+        quiet.gameObject.SetActive(false);
+        quiet.gameObject.SetActive(true);
+        Host.Run(2f);
+        Assert.Equal(shots, Shots());
     }
 
     [Fact]
@@ -333,6 +341,7 @@ public class EnemyTests : HostTest
         UnityEngine.Object.Destroy(walkers[1].gameObject);
         UnityEngine.Object.Destroy(walkers[2].gameObject);
         Host.Frame();
+        Assert.Equal(new Vector3(1f, 1f, 0f), path.GetPathInitialPosition());
         path.PutOnPath(walkers[4].gameObject, false);
         Assert.Equal(new Vector3(1f, 1f, 0f), walkers[4].GetInitialPosition());
     }
@@ -366,6 +375,12 @@ public class EnemyTests : HostTest
         Assert.False(shot.activeSelf);
         Assert.Equal(GlobalDeclarations.SpitScore * Ball2d.GlobalScoreMultiplier, ScoreManager.Instance.GetCurrentScore());
         Assert.Same(shot, TrickPoolManager.Instance.GetEnemyProjectile(Laser));
+        Assert.Equal(0f, shot.GetComponent<Rigidbody2D>().gravityScale);
+
+        shot.GetComponent<EnemyProjectile>().ProjectileType = GlobalDeclarations.EnemyProjectileType.Bomb;
+        Host.Hit(shot, Scenes.Go("Destructible", null, "DESTRUCTIBLE"), Vector2.up, Vector2.zero);
+        Host.Frame();
+        Assert.True(shot.activeSelf);
     }
 
     [Theory]

@@ -141,7 +141,7 @@ public class RampTests : HostTest
         Host.Run(0.3f);
         Assert.All(steps, s => Assert.Equal(road.OffColor, s.color));
         Assert.Contains(MusicManager.Instance.GetComponentsInChildren<AudioSource>(), s => notes.Contains(s.clip));
-        Host.Run(0.8f);
+        Host.Run(0.7f);
         Assert.True(road.IsOn);
 
         Host.Touch(ball, lightSwitch.gameObject);
@@ -149,7 +149,16 @@ public class RampTests : HostTest
         Host.Leave(ball, end.gameObject);
         Host.Leave(ball, end.gameObject);
         Assert.False(road.IsOn || managerObject.activeSelf || star.activeSelf || lightSwitch.IsActive());
-        Host.Run(1.1f);
+        // Turned off while its steps were still lighting, the road stays off.
+        Host.Run(0.3f);
+        Assert.All(steps, s => Assert.Equal(road.OffColor, s.color));
+        Host.Run(0.8f);
         Assert.Equal(0f, ramp.transform.position.y, 3);
+
+        var bare = Scenes.Go("RampWithoutRoad").AddComponent<RainbowRoadRamp>();
+        bare.MoveDistanceOnEnable = ramp.MoveDistanceOnEnable;
+        bare.RampStarsRoot = Scenes.Go("BareStars");
+        Host.Run(1.1f);
+        Assert.Equal(-2f, bare.transform.position.y, 3);
     }
 }

@@ -29,6 +29,8 @@ public class ScoreTests : HostTest
         Assert.Equal("ScoreAnimation_0", Host.PlayedState(score.ScoreAnimation.GetComponent<Animator>()));
         Host.Run(0.6f);
         Assert.False(score.gameObject.activeSelf);
+        manager.ShowScore(10, new Vector3(2f, 3f, 0f));
+        Assert.Equal(new Vector3(2f, 3f, 0f), score.ScoreAnimation.transform.position);
 
         manager.DoScoreMaintenance();
         manager.AddScore(-1000);
