@@ -31,8 +31,6 @@ public class ParticleBasedTrail : TrickBehaviour2D
 	private Transform _trailParent;
 
 	private int _callsThisFrame;
-
-	private SpriteRenderer _cachedSpriteRenderer;
 	#endregion
 
 
@@ -87,10 +85,10 @@ public class ParticleBasedTrail : TrickBehaviour2D
 		{
 			GameObject trailObject = _trailObjectsInUse[i];
 			
-			_cachedSpriteRenderer = trailObject.GetComponent<SpriteRenderer>();
+			SpriteRenderer trailRenderer = trailObject.GetComponent<SpriteRenderer>();
 			
-			int currentSortOrder = _cachedSpriteRenderer.sortingOrder;
-			_cachedSpriteRenderer.sortingOrder = currentSortOrder - 1;
+			int currentSortOrder = trailRenderer.sortingOrder;
+			trailRenderer.sortingOrder = currentSortOrder - 1;
 			
 			if (!trailObject.activeSelf)
 				objectsToFree.Add(trailObject);
