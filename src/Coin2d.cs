@@ -91,7 +91,7 @@ public class Coin2d : TrickBehaviour2D
             // so it draws over the playfield.
             yield return Timing.WaitForSeconds(movementDelay * 0.2f);
             spriteRenderer.sortingOrder = GlobalDeclarations.CoinTowardsUIOrder;
-            spriteRenderer.sortingLayerID = -356320125;
+            spriteRenderer.sortingLayerID = UnityConstants.SortingLayers.BoardInternalUI;
             AnimationsManager.Instance.AnimateCoinsIcon(movementDelay * 0.3f, transform.position);
             if (Manager != null)
             {
@@ -109,7 +109,7 @@ public class Coin2d : TrickBehaviour2D
         var collectAnimation = TrickPoolManager.Instance.GetFlyingCoinEffect(GlobalDeclarations.CoinTowardsUIOrder + 1);
         collectAnimation.transform.position = transform.position;
         collectAnimation.transform.rotation = transform.rotation;
-        HelperMethods.ChangeParticleRendererSortingLayer(collectAnimation, -356320125);
+        HelperMethods.ChangeParticleRendererSortingLayer(collectAnimation, UnityConstants.SortingLayers.BoardInternalUI);
         HelperMethods.ChangeParticleRendererColor(collectAnimation, _isRedCoin ? GlobalDeclarations.RedCoinParticles:GlobalDeclarations.YellowCoinParticles, false, false);
         var screenCollectAnimation = TrickPoolManager.Instance.GetCoinCollectParticle(_originalSortingOrder + 1);
         screenCollectAnimation.transform.position = transform.position;
@@ -149,7 +149,7 @@ public class Coin2d : TrickBehaviour2D
         transform.DOScale(_initialScale, 2);
         var appearance = TrickPoolManager.Instance.GetCoinAppearanceParticle(_originalSortingOrder + 1);
         HelperMethods.ChangeParticleRendererColor(appearance, _isRedCoin ? GlobalDeclarations.RedCoinParticles : GlobalDeclarations.YellowCoinParticles, false, false);
-        HelperMethods.ChangeParticleRendererSortingLayer(appearance, 0);
+        HelperMethods.ChangeParticleRendererSortingLayer(appearance, UnityConstants.SortingLayers.Default);
         appearance.transform.position = transform.position;
         appearance.transform.rotation = transform.rotation;
         appearance.SetActive(true);

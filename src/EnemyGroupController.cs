@@ -174,8 +174,8 @@ public sealed class EnemyGroupController : EnemyControllerBase, IFreezeable {
 
     public void NotifyVelocityChange() {
         foreach (BaseEnemy child in _allChildren) {
-            // Children on layer 27 keep their own velocity and are skipped.
-            if(child==null || child.gameObject.layer.Equals(27)) {
+            // Children on the Death layer keep their own velocity and are skipped.
+            if(child==null || child.gameObject.layer.Equals(UnityConstants.Layers.Death)) {
                 continue;
             }
             child.SetVelocity(CurrentGroupVelocity);

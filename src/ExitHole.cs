@@ -18,11 +18,11 @@ public class ExitHole : TrickBehaviour2D
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        // A ball already on layer 12 is skipped, so each ball is caught only once.
-        if (collision.gameObject.tag.Equals("BALL") && collision.gameObject.layer != 12)
+        // A ball already on the Ball layer is skipped, so each ball is caught only once.
+        if (collision.gameObject.tag.Equals("BALL") && collision.gameObject.layer != UnityConstants.Layers.Ball)
         {
             var script = collision.gameObject.GetComponent<Ball2d>();
-            collision.gameObject.layer = 12;
+            collision.gameObject.layer = UnityConstants.Layers.Ball;
             script.rigidbody2D.velocity = new Vector3(0, 0, 0);
             script.SetTrailRenderersEnabled(true);
             MusicManager.Instance.PlayHitMetalSound(1);

@@ -88,8 +88,8 @@ public class RainbowRoadRamp : TrickBehaviour2D
     {
         if (ballCollider.gameObject.tag.Equals("BALL"))
         {
-            // Layer 24 is the raised layer; RampExit sets the ball back to layer 12.
-            ballCollider.gameObject.layer = 24;
+            // HigherFloor is the raised layer; RampExit sets the ball back to the Ball layer.
+            ballCollider.gameObject.layer = UnityConstants.Layers.HigherFloor;
 
             var ball = ballCollider.gameObject.GetComponent<Ball2d>();
             ball.SetTrailRenderersEnabled(false);

@@ -36,7 +36,7 @@ public class Ramp : TrickBehaviour2D
         if (ballCollider.gameObject.tag.Equals("BALL"))
         {
             if(ChangeLayer)
-                ballCollider.gameObject.layer = 24;
+                ballCollider.gameObject.layer = UnityConstants.Layers.HigherFloor;
 
             var ball = ballCollider.gameObject.GetComponent<Ball2d>();
             ball.SetTrailRenderersEnabled(false);

@@ -41,12 +41,12 @@ public class RampExit : TrickBehaviour2D
     {
         if (collider.gameObject.tag.Equals("BALL"))
         {
-            // A ball already on layer 12 is skipped unless IgnoreLayer is set, so ground balls are
+            // A ball already on the Ball layer is skipped unless IgnoreLayer is set, so ground balls are
             // not reset twice.
-            if (!IgnoreLayer && collider.gameObject.layer == 12) return;
+            if (!IgnoreLayer && collider.gameObject.layer == UnityConstants.Layers.Ball) return;
 
             var ball = collider.gameObject.GetComponent<Ball2d>();
-            collider.gameObject.layer = 12; // pinball layer
+            collider.gameObject.layer = UnityConstants.Layers.Ball;
             ball.SetTrailRenderersEnabled(true);
 
             // Subtracts every ramp offset added since the last reset, e.g. two ramps of 200 give
