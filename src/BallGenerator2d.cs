@@ -38,7 +38,7 @@ public class BallGenerator2d : TrickBehaviour2D
     /// </summary>
     public GameObject SpawnBallAtPosition(Vector3 position, Vector2 force)
     {
-        GameObject ball = (GameObject) Instantiate(BallPrefab, position, Quaternion.identity);
+        GameObject ball = Instantiate(BallPrefab, position, Quaternion.identity);
         ball.SetActive(true);
 
         Ball2d ballScript = ball.GetComponent<Ball2d>();

@@ -6,8 +6,7 @@ public class CanvasCameraLocator : TrickBehaviour2D
     {
         base.Awake();
 
-        Canvas _canvas = GetComponent<Canvas>();
         // Taken from Camera.main at Awake, so the canvas renders with the main camera.
-        _canvas.worldCamera = Camera.main;
+        GetComponent<Canvas>().worldCamera = Camera.main;
     }
 }

@@ -110,12 +110,10 @@ public class EnemyProjectile : TrickBehaviour2D , IFreezeable
         var spitPosition = transform.position;
         spitPosition.y -= transform.lossyScale.y * .5f;
         spit.transform.position = spitPosition;
-        Vector3 forceVector = GlobalDeclarations.EnemyProjectileForceVector;
-        Vector3 force = Vector3.Scale(firstContactPoint.normal, forceVector);
-        Vector3 finalForce = force;
+        Vector3 force = Vector3.Scale(firstContactPoint.normal, GlobalDeclarations.EnemyProjectileForceVector);
         // The push is the contact normal scaled per axis by EnemyProjectileForceVector and then by
         // 0.02, applied as an impulse.
-        rigidbody2D.AddForce(finalForce * .02f, ForceMode2D.Impulse);
+        rigidbody2D.AddForce(force * .02f, ForceMode2D.Impulse);
         // A bumper, boundary or board lets the shot survive while its hit count is below
         // EnemyShotLife. The hit that reaches the limit explodes it.
         if (collidingObject.tag.Equals ("BUMPER") && _hitCount < GlobalDeclarations.EnemyShotLife)
@@ -151,9 +149,8 @@ public class EnemyProjectile : TrickBehaviour2D , IFreezeable
         if (ProjectileType.Equals(GlobalDeclarations.EnemyProjectileType.Laser))
         {
             MusicManager.Instance.PlaySmallSquishSound();
-            var splatter = TrickPoolManager.Instance.LeaveSplatter(
+            return TrickPoolManager.Instance.LeaveSplatter(
             EnemyManager.Instance.ShotColor, position, .7f, collidingObject, false, GlobalDeclarations.InvaderType.Other, GlobalDeclarations.LaserSplatFadeDuration, 1);
-            return splatter;
         }
         else
         {

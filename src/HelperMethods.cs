@@ -226,13 +226,12 @@ public static class HelperMethods
 
         float angle = (next.Angle - prev.Angle) * percentage + prev.Angle;
         Vector2 power = (next.Power - prev.Power) * (percentage) + prev.Power;
-        var result = new FlipperSetting
+        return new FlipperSetting
         {
             Percentage = flipperPercentage,
             Angle = angle,
             Power = power
         };
-        return result;
     }
 
     /// <summary>
@@ -240,9 +239,8 @@ public static class HelperMethods
     /// </summary>
     public static float CalculateInterpolationAngle(float interpolationPercentage)
     {
-        float angle = (GlobalDeclarations.AngleAtTip - GlobalDeclarations.AngleAtTop) * interpolationPercentage +
-                      GlobalDeclarations.AngleAtTop;
-        return angle;
+        return (GlobalDeclarations.AngleAtTip - GlobalDeclarations.AngleAtTop) * interpolationPercentage +
+               GlobalDeclarations.AngleAtTop;
     }
 
     public static Vector3 ConvertAngleIntoForceVector(float angle, float percentage)

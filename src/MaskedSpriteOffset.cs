@@ -43,9 +43,7 @@ public class MaskedSpriteOffset : TrickBehaviour2D
     public void AddOffset(float xOffset, float yOffset)
     {
         var currentOffset = _spriteRenderer.materials[0].GetTextureOffset("_MainTex");
-        var yCurrent = currentOffset.y + yOffset;
-        var xCurrent = currentOffset.x + xOffset;
-        var newOffset = new Vector2(xCurrent, yCurrent);
+        var newOffset = new Vector2(currentOffset.x + xOffset, currentOffset.y + yOffset);
         GetComponent<Renderer>().sharedMaterial.SetTextureOffset("_MainTex", newOffset);
 
     }

@@ -380,7 +380,7 @@ public class MissionSystem : TrickBehaviour2D {
             // collection.
             if(missionIncomplete == null && !_missionAccomplished)
             {
-                _currentGoal = GlobalStrings.MissionDescription[(int)(GlobalDeclarations.MissionType.CollectBonuses)];
+                _currentGoal = GlobalStrings.MissionDescription[(int)GlobalDeclarations.MissionType.CollectBonuses];
                 nextObjectiveText = string.Concat(GlobalStrings.NextObjectiveText, _currentGoal);
                 MissionOverlay.Instance.ShowCurrentGoal(1f);
             }
@@ -464,13 +464,13 @@ public class MissionSystem : TrickBehaviour2D {
                 _currencyBlocks = _currencyBlocks.Where(cb => cb != null).ToList();
                 int remainingBlocks = _currencyBlocks.Count;
                 // E.g. 10 blocks added, 3 left: (10 - 3) / 10 = 0.7.
-                _objectivePercentage[index] = ((float)_currencyBlockCount - (float)remainingBlocks) / (float)(_currencyBlockCount);
+                _objectivePercentage[index] = ((float)_currencyBlockCount - (float)remainingBlocks) / (float)_currencyBlockCount;
                 return remainingBlocks.Equals(0);
             case GlobalDeclarations.MissionType.MakeXPoints:
                 int currentScore = ScoreManager.Instance.GetCurrentScore();
                 // E.g. score 150 with target 200 gives 0.75; completion needs strictly more than
                 // the target.
-                _objectivePercentage[index] = (float)currentScore / (float)(TargetScore);
+                _objectivePercentage[index] = (float)currentScore / (float)TargetScore;
                 return currentScore > TargetScore;
             case GlobalDeclarations.MissionType.Default:
             case GlobalDeclarations.MissionType.DefeatPinkEnemies:

@@ -87,8 +87,7 @@ public class ParticleBasedTrail : TrickBehaviour2D
 			
 			SpriteRenderer trailRenderer = trailObject.GetComponent<SpriteRenderer>();
 			
-			int currentSortOrder = trailRenderer.sortingOrder;
-			trailRenderer.sortingOrder = currentSortOrder - 1;
+			trailRenderer.sortingOrder = trailRenderer.sortingOrder - 1;
 			
 			if (!trailObject.activeSelf)
 				objectsToFree.Add(trailObject);
@@ -113,7 +112,7 @@ public class ParticleBasedTrail : TrickBehaviour2D
 		
 		for (int i = 0; i < trailLength; i++)
 		{
-			GameObject trailObject = GameObject.Instantiate (TrailParticle) as GameObject;
+			GameObject trailObject = GameObject.Instantiate (TrailParticle);
 			trailObject.transform.name = "Sprite Trail";
 			trailObject.transform.parent = _trailParent;
 			trailObject.transform.position = transform.position;

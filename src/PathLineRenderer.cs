@@ -92,8 +92,8 @@ public class PathLineRenderer : TrickBehaviour2D
     private Vector2 RoundVector(Vector2 original)
     {
         var rounded = original;
-        rounded.x = (float)(Math.Round(rounded.x, 2));
-        rounded.y = (float)(Math.Round(rounded.y, 2));
+        rounded.x = (float)Math.Round(rounded.x, 2);
+        rounded.y = (float)Math.Round(rounded.y, 2);
         return rounded;
     }
 

@@ -13,7 +13,6 @@ public class RampLanding : TrickBehaviour2D
 	{
 		if (collider.gameObject.tag.Equals ("BALL")) 
 		{
-			var ball = collider.gameObject.GetComponent<Ball2d> ();
             collider.transform.DOScale(GlobalDeclarations.BallScale * 1.1f, 0.1f);
 		}
 	}

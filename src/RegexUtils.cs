@@ -8,8 +8,7 @@ public class RegexUtils
             @"\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([a-zA-Z0-9\-]+\" +
             @".)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$";
         // Null input throws; the last label must be 2 to 4 letters or 1 to 3 digits.
-        Regex re = new Regex(strRegex);
-        if (re.IsMatch(inputEmail))
+        if (new Regex(strRegex).IsMatch(inputEmail))
             return (true);
         else
             return (false);

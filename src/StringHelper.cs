@@ -19,9 +19,7 @@ public static class StringHelper
 			if(firstScanPosition < 0) // oldText not found in string
 				return p_text;
 
-			string replacedText = p_text.Substring(0, firstScanPosition) + p_newText + p_text.Substring(firstScanPosition + p_oldText.Length);
-
-			return replacedText;
+			return p_text.Substring(0, firstScanPosition) + p_newText + p_text.Substring(firstScanPosition + p_oldText.Length);
 		}
 		catch
 		{
@@ -47,9 +45,7 @@ public static class StringHelper
 			if(lastScanPosition < 0)
 				return p_text;
 
-			string replacedText = p_text.Remove(lastScanPosition, p_oldText.Length).Insert(lastScanPosition, p_newText);
-
-			return replacedText;
+			return p_text.Remove(lastScanPosition, p_oldText.Length).Insert(lastScanPosition, p_newText);
 		}
 		catch
 		{

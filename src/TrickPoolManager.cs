@@ -162,7 +162,7 @@ public class TrickPoolManager : TrickBehaviour2D
         }
         else
         {
-            pooledObject = (GameObject)Instantiate(prefab, transform);
+            pooledObject = Instantiate(prefab, transform);
             _prefabOfCopy.Add(pooledObject, prefab);
         }
 
