@@ -85,7 +85,7 @@ public class CircularPath : TrickBehaviour2D, IFollowPath
     public GameObject CenterPoint;
     #endregion
 
-    #region FringeBenefits
+    #region mono behaviours
     public override void Awake()
     {
         base.Awake();
@@ -107,11 +107,11 @@ public class CircularPath : TrickBehaviour2D, IFollowPath
 
         for (int i = 0; i < PathPoints.Count(); i++)
         {
-            BaseEnemy point = _pathWalkersPositions[i];
+            BaseEnemy walker = _pathWalkersPositions[i];
             // A dying enemy is let go so its death movement is not overridden.
-            if (point != null && !point.Dying())
+            if (walker != null && !walker.Dying())
             {
-                point.transform.position = PathPoints[i].transform.position;
+                walker.transform.position = PathPoints[i].transform.position;
             }
         }
     }

@@ -75,7 +75,7 @@ public class Coin2d : TrickBehaviour2D
         if (!isCollected && collider.CompareTag("BALL"))
         {
             var collectAnimation = Collect();
-            var movementDelay = GlobalDeclarations.CoinTowardsUIDuration;
+            var movementDuration = GlobalDeclarations.CoinTowardsUIDuration;
             // A random distance between MinCoinDistance and MaxCoinDistance, with its sign picked
             // by a coin flip, on each axis.
             var movementX = UnityEngine.Random.Range(GlobalDeclarations.MinCoinDistance, GlobalDeclarations.MaxCoinDistance) * (UnityEngine.Random.value < 0.5 ? 1:-1);
@@ -84,15 +84,15 @@ public class Coin2d : TrickBehaviour2D
             // The fly effect is parented to the coin so it follows the coin's drift.
             collectAnimation.transform.SetParent(transform);
             collectAnimation.transform.localPosition = Vector3.zero;
-            transform.DOMove(destination, movementDelay);
-            transform.DOScale(transform.localScale * UnityEngine.Random.Range(1.3f, 1.4f), movementDelay);
-            spriteRenderer.DOColor(Color.white * 0.2f, movementDelay);
+            transform.DOMove(destination, movementDuration);
+            transform.DOScale(transform.localScale * UnityEngine.Random.Range(1.3f, 1.4f), movementDuration);
+            spriteRenderer.DOColor(Color.white * 0.2f, movementDuration);
             // After a fifth of the drift time the coin moves to the fly-to-UI sort order and layer
             // so it draws over the playfield.
-            yield return Timing.WaitForSeconds(movementDelay * 0.2f);
+            yield return Timing.WaitForSeconds(movementDuration * 0.2f);
             spriteRenderer.sortingOrder = GlobalDeclarations.CoinTowardsUIOrder;
             spriteRenderer.sortingLayerID = UnityConstants.SortingLayers.BoardInternalUI;
-            AnimationsManager.Instance.AnimateCoinsIcon(movementDelay * 0.3f, transform.position);
+            AnimationsManager.Instance.AnimateCoinsIcon(movementDuration * 0.3f, transform.position);
             if (Manager != null)
             {
                 // Each collected coin counts once toward its group's total.

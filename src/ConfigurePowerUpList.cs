@@ -116,14 +116,14 @@ public class ConfigurePowerUpList : StoreTabBase
             var newItemQty = newItem.transform.Find("ItemQty").GetComponent<UpdateConsumableQuantity>();
             newItemQty.PowerUpType = item.PowerUpType;
 
-            var newBuyLabel = newItem.transform.Find("EquipButton").GetComponent<EquipButton>();
-            newBuyLabel.PowerUpType = item.PowerUpType;
-            newBuyLabel.ListConfiguration = this;
+            var newItemEquipButton = newItem.transform.Find("EquipButton").GetComponent<EquipButton>();
+            newItemEquipButton.PowerUpType = item.PowerUpType;
+            newItemEquipButton.ListConfiguration = this;
 
             // Also hands the entry to its slot, which writes that slot back to the inventory.
             bool wasPowerUpEquipped = AssignSlots(newItem, item.PowerUpType);
 
-            newBuyLabel.SetEquipped(wasPowerUpEquipped);
+            newItemEquipButton.SetEquipped(wasPowerUpEquipped);
 
             Vector3 curPos = newItem.transform.localPosition;
             // Offset grows per column: the third item in a row (count 2) moves by 2 ×

@@ -73,7 +73,7 @@ public class EnergyBall : TrickBehaviour2D
         collider2D.enabled = false;
         animator.enabled = false;
         _energyLevel = energyLevel;
-        _coroutineHandles.Add(Timing.RunCoroutine(_EnableSpriteRendererIn(delay)));
+        _coroutineHandles.Add(Timing.RunCoroutine(_AppearIn(delay)));
     }
 
     private void OnTriggerEnter2D(Collider2D collider)
@@ -121,7 +121,7 @@ public class EnergyBall : TrickBehaviour2D
         yield return Timing.WaitForSeconds(delay);
     }
 
-    private IEnumerator<float> _EnableSpriteRendererIn(float delay)
+    private IEnumerator<float> _AppearIn(float delay)
     {
         // The particle sort order and layer are applied only once, on the first cycle.
         // SetInitialValues must be called before that cycle for the values to take effect.

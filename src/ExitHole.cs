@@ -21,15 +21,15 @@ public class ExitHole : TrickBehaviour2D
         // A ball already on the Ball layer is skipped, so each ball is caught only once.
         if (collision.gameObject.tag.Equals("BALL") && collision.gameObject.layer != UnityConstants.Layers.Ball)
         {
-            var script = collision.gameObject.GetComponent<Ball2d>();
+            var ball = collision.gameObject.GetComponent<Ball2d>();
             collision.gameObject.layer = UnityConstants.Layers.Ball;
-            script.rigidbody2D.velocity = new Vector3(0, 0, 0);
-            script.SetTrailRenderersEnabled(true);
+            ball.rigidbody2D.velocity = new Vector3(0, 0, 0);
+            ball.SetTrailRenderersEnabled(true);
             MusicManager.Instance.PlayHitMetalSound(1);
 			AnimationsManager.CameraShake(GlobalDeclarations.SmallImpactShake);
             // The ball is held kinematic and still for 0.1 seconds before physics takes it back.
-            script.rigidbody2D.isKinematic = true;
-            StartCoroutine(DisableKinematic(script));
+            ball.rigidbody2D.isKinematic = true;
+            StartCoroutine(DisableKinematic(ball));
         }
     }
 

@@ -45,13 +45,13 @@ public class FreezeLogic : TrickBehaviour2D {
         // The cooldown runs separately from the freeze, so the two times can be set independently.
         Invoke("ReenableFreeze", GlobalDeclarations.FreezeCountdown);
 
-        GetFreezableElements();
+        RemoveInvalidFreezableElements();
         FreezableElementsInScene.ForEach(f => f.GetComponent<IFreezeable>().Freeze());
     }
 
 
     public void UnfreezeEverything() {
-        GetFreezableElements();
+        RemoveInvalidFreezableElements();
         FreezableElementsInScene.ForEach(f => f.GetComponent<IFreezeable>().Unfreeze());
     }
 
@@ -59,7 +59,7 @@ public class FreezeLogic : TrickBehaviour2D {
         _cantFreeze = false;
     }
 
-    void GetFreezableElements() {
+    void RemoveInvalidFreezableElements() {
         // Drops destroyed objects and anything without IFreezeable before they are called.
         FreezableElementsInScene = FreezableElementsInScene.Where(f => f != null && f.GetComponent<IFreezeable>() != null).ToList();
     }

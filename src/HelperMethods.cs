@@ -180,11 +180,11 @@ public static class HelperMethods
     /// </summary>
     public static FlipperSetting CalculateFlipperSetting(float flipperPercentage)
     {
-        var previousFlipperSetting = new FlipperSetting();
+        var exactSetting = new FlipperSetting();
         var settingAvailable = GlobalDeclarations.FlipperSettings.TryGetValue(flipperPercentage,
-                                                                        out previousFlipperSetting);
+                                                                        out exactSetting);
         if (settingAvailable)
-            return previousFlipperSetting;
+            return exactSetting;
 
         FlipperSetting lowerThresholdSetting = null;
         FlipperSetting higherThresholdSetting = null;
@@ -247,7 +247,7 @@ public static class HelperMethods
     {
         // The x share grows with the angle relative to the tip-to-top span, and y gets the
         // complement (1 - share).
-        float hitPointPercentage = angle * GlobalDeclarations.MaxHorizontalFlipperForceFactor /
+        float horizontalShare = angle * GlobalDeclarations.MaxHorizontalFlipperForceFactor /
                                           (GlobalDeclarations.AngleAtTip - GlobalDeclarations.AngleAtTop);
 
         Vector2 forceVector = Vector2.one;
@@ -256,8 +256,8 @@ public static class HelperMethods
         // ForceDampeningAtTop.y. Only the y component of the dampening is used.
         var dumpenFactor = 1 - GlobalDeclarations.ForceDampeningAtTop.y * (1 - percentage);
 
-        forceVector.x *= GlobalDeclarations.FlipperDefaultForce.x * (hitPointPercentage);
-        forceVector.y *= GlobalDeclarations.FlipperDefaultForce.y * (1 - hitPointPercentage) * dumpenFactor;
+        forceVector.x *= GlobalDeclarations.FlipperDefaultForce.x * (horizontalShare);
+        forceVector.y *= GlobalDeclarations.FlipperDefaultForce.y * (1 - horizontalShare) * dumpenFactor;
 
         return forceVector;
     }
@@ -341,8 +341,8 @@ public static class HelperMethods
         {
             //just change the emitter
             var rootRenderer = particleRenderer.GetComponent<Renderer>();
-            var rootPSRenderer = rootRenderer.GetComponent<ParticleSystem>();
-            var rootMain = rootPSRenderer.main;
+            var rootParticleSystem = rootRenderer.GetComponent<ParticleSystem>();
+            var rootMain = rootParticleSystem.main;
 
             if (preserveAlpha)
                 newColor.a = rootMain.startColor.color.a;
@@ -357,8 +357,8 @@ public static class HelperMethods
 
         foreach (var particleRend in particleRenderers)
         {
-            var pSRenderer = particleRend.GetComponent<ParticleSystem>();
-            var particleMain = pSRenderer.main;
+            var particleSystem = particleRend.GetComponent<ParticleSystem>();
+            var particleMain = particleSystem.main;
             //Keep alpha value
             if (preserveAlpha)
                 newColor.a = particleMain.startColor.color.a;
@@ -377,8 +377,8 @@ public static class HelperMethods
 
         foreach (var particleRend in particleRenderers)
         {
-            var pSRenderer = particleRend.GetComponent<ParticleSystem>();
-            pSRenderer.enableEmission = shouldEmit;
+            var particleSystem = particleRend.GetComponent<ParticleSystem>();
+            particleSystem.enableEmission = shouldEmit;
         }
     }
 
@@ -391,25 +391,25 @@ public static class HelperMethods
     {
         //Loop sorting layers and set up their correct sorting order and sorting layer
         //This is required so the board sprites are correctly sorted for the ramps.
-        var g = parent.GetComponentsInChildren(typeof(SpriteRenderer));
-        foreach (SpriteRenderer s in g)
+        var spriteRenderers = parent.GetComponentsInChildren(typeof(SpriteRenderer));
+        foreach (SpriteRenderer spriteRenderer in spriteRenderers)
         {
-            if (s.sortingOrder < minSortOrder)
+            if (spriteRenderer.sortingOrder < minSortOrder)
             {
                 continue;
             }
-            s.sortingOrder = s.sortingOrder + addToSortOrder;
-            s.sortingLayerName = sortingLayerOnRamp;
+            spriteRenderer.sortingOrder = spriteRenderer.sortingOrder + addToSortOrder;
+            spriteRenderer.sortingLayerName = sortingLayerOnRamp;
         }
     }
 
     public static void SetChildrenSortOrder(int newSortOrder, GameObject parent)
     {
         //Loop sprite renderers and set their sorting order
-        var g = parent.GetComponentsInChildren(typeof(SpriteRenderer));
-        foreach (SpriteRenderer s in g)
+        var spriteRenderers = parent.GetComponentsInChildren(typeof(SpriteRenderer));
+        foreach (SpriteRenderer spriteRenderer in spriteRenderers)
         {
-            s.sortingOrder = newSortOrder;
+            spriteRenderer.sortingOrder = newSortOrder;
         }
     }
 
@@ -449,8 +449,8 @@ public static class HelperMethods
     ///     Tries to open a URL that will lead to facebook app, alternatively it is
     ///     launched within a browser.
     /// </summary>
-    /// <param name="appId"></param>
-    public static void OpenFbUrl(string appId)
+    /// <param name="pageId"></param>
+    public static void OpenFbUrl(string pageId)
     {
         // The browser fallback runs only if the app link throws. A call that returns normally
         // counts as opened.
@@ -459,7 +459,7 @@ public static class HelperMethods
         //Tries to open the facebook app profile
         try
         {
-            Application.OpenURL(string.Format("fb://profile/{0}", appId));
+            Application.OpenURL(string.Format("fb://profile/{0}", pageId));
         }
         catch (Exception)
         {
@@ -470,7 +470,7 @@ public static class HelperMethods
         if (!openedPage)
             try
             {
-                Application.OpenURL(string.Format("https://www.facebook.com/{0}", appId));
+                Application.OpenURL(string.Format("https://www.facebook.com/{0}", pageId));
             }
             catch (Exception)
             {

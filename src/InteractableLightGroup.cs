@@ -73,17 +73,17 @@ public class InteractableLightGroup : TrickBehaviour2D, IInteractable
         if (GoRight)
         {
             // The left state is saved first because left is overwritten before center reads it.
-            var tempActive = LightLeft.IsActive();
+            var leftWasLit = LightLeft.IsActive();
             LightLeft.SetActive(LightRight.IsActive());
             LightRight.SetActive(LightCenter.IsActive());
-            LightCenter.SetActive(tempActive);
+            LightCenter.SetActive(leftWasLit);
             return;
         }
 
-        var tempActive2 = LightRight.IsActive();
+        var rightWasLit = LightRight.IsActive();
         LightRight.SetActive(LightLeft.IsActive());
         LightLeft.SetActive(LightCenter.IsActive());
-        LightCenter.SetActive(tempActive2);
+        LightCenter.SetActive(rightWasLit);
     }
 
     public void RaiseInteractionEvent()

@@ -40,19 +40,19 @@ public class JumpTrigger : TrickBehaviour2D
 
     #region scale back
 
-    private void ScaleBack(Transform transform)
+    private void ScaleBack(Transform ballTransform)
     {
         // The handle is kept in the base class list so the delayed scale-back is tracked with this
         // object's other coroutines.
-        _coroutineHandles.Add(Timing.RunCoroutine(_ScaleBack(0.25f, transform)));
+        _coroutineHandles.Add(Timing.RunCoroutine(_ScaleBack(0.25f, ballTransform)));
     }
 
-    IEnumerator<float> _ScaleBack(float delay, Transform transform)
+    IEnumerator<float> _ScaleBack(float delay, Transform ballTransform)
     {
         // The 0.25 s wait outlasts the 0.2 s grow tween, so the shrink starts after the grow has
         // finished.
         yield return Timing.WaitForSeconds(delay);
-        transform.DOScale(GlobalDeclarations.BallScale, 0.2f);
+        ballTransform.DOScale(GlobalDeclarations.BallScale, 0.2f);
     }
     #endregion
 

@@ -30,10 +30,10 @@ public class LevelPanelManager : TrickBehaviour2D
     /// On a LevelWon popup the score and coins count up from zero after short delays. Otherwise the
     /// score is shown at once and the coin text is left untouched.
     /// </summary>
-    public void UpdateLevel(string name, int starsCount, int score, int coins)
+    public void UpdateLevel(string levelName, int starsCount, int score, int coins)
     {
         LevelsMap.IsLevelPanelOpen = true;
-        if (LevelName != null) LevelName.text = name;
+        if (LevelName != null) LevelName.text = levelName;
         if (LevelScore != null || TextMeshLevelScore != null)
         {
             if (PopUpType.Equals(GlobalDeclarations.PopUpType.LevelWon))

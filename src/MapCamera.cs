@@ -48,14 +48,14 @@ public class MapCamera : TrickBehaviour2D
     /// <summary>
     /// The change waits delay seconds, e.g. so the touch that closes a panel does not scroll.
     /// </summary>
-    public void SetScrollEnabled(float delay, bool enabled)
+    public void SetScrollEnabled(float delay, bool scrollEnabled)
     {
-        StartCoroutine(SetScrollEnabledDelayed(delay, enabled));
+        StartCoroutine(SetScrollEnabledDelayed(delay, scrollEnabled));
     }
 
-    private IEnumerator SetScrollEnabledDelayed(float delay, bool enabled)
+    private IEnumerator SetScrollEnabledDelayed(float delay, bool scrollEnabled)
     {
         yield return new WaitForSeconds(delay);
-        IsScrollEnabled = enabled;
+        IsScrollEnabled = scrollEnabled;
     }
 }

@@ -84,8 +84,8 @@ public class MapTutorialsManager : TrickBehaviour2D
 	/// </summary>
 	public bool ShouldEnableFireRobotThanks()
 	{
-		int v = LevelsMap.GetMaxUnlockedLevel();
-		if(v == GlobalDeclarations.FireRobotThanksLevel && PlayerPrefs.GetInt(GlobalDeclarations.Story_FireRobotThanks,0) == 0)
+		int maxUnlockedLevel = LevelsMap.GetMaxUnlockedLevel();
+		if(maxUnlockedLevel == GlobalDeclarations.FireRobotThanksLevel && PlayerPrefs.GetInt(GlobalDeclarations.Story_FireRobotThanks,0) == 0)
 			return true;
 		return false;
 	}

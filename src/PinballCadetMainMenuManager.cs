@@ -161,10 +161,10 @@ public class PinballCadetMainMenuManager : TrickBehaviour2D
 
     public void OpenOutOfCreditsPopUp()
     {
-        LevelPanelManager lmp = OutOfCreditsPopUp.GetComponent<LevelPanelManager>();
+        LevelPanelManager lpm = OutOfCreditsPopUp.GetComponent<LevelPanelManager>();
 
         OutOfCreditsPopUp.SetActive(true);
-        lmp.OpenPanel();
+        lpm.OpenPanel();
     }
 
     /// <summary>
@@ -186,10 +186,10 @@ public class PinballCadetMainMenuManager : TrickBehaviour2D
     public void OpenStatsPopUp()
     {
         MusicManager.Instance.PlayButtonPressedSound();
-        LevelPanelManager lmp = StatsPopUp.GetComponent<LevelPanelManager>();
+        LevelPanelManager lpm = StatsPopUp.GetComponent<LevelPanelManager>();
 
         StatsPopUp.SetActive(true);
-        lmp.OpenPanel();
+        lpm.OpenPanel();
     }
 
     public void CloseStatsPopUp()
@@ -201,10 +201,10 @@ public class PinballCadetMainMenuManager : TrickBehaviour2D
     public void OpenMiniShopPopUp()
     {
         MusicManager.Instance.PlayButtonPressedSound();
-        LevelPanelManager lmp = MiniShopPopUp.GetComponent<LevelPanelManager>();
+        LevelPanelManager lpm = MiniShopPopUp.GetComponent<LevelPanelManager>();
 
         MiniShopPopUp.SetActive(true);
-        lmp.OpenPanel();
+        lpm.OpenPanel();
     }
 
     public void CloseMiniShopPopUp()
@@ -216,10 +216,10 @@ public class PinballCadetMainMenuManager : TrickBehaviour2D
     public void OpenLeaderboardsPopUp()
     {
         MusicManager.Instance.PlayButtonPressedSound();
-        LevelPanelManager lmp = LeaderBoardsPopUp.GetComponent<LevelPanelManager>();
+        LevelPanelManager lpm = LeaderBoardsPopUp.GetComponent<LevelPanelManager>();
 
         LeaderBoardsPopUp.SetActive(true);
-        lmp.OpenPanel();
+        lpm.OpenPanel();
     }
 
     public void CloseLeaderboardsPopUp()
@@ -231,10 +231,10 @@ public class PinballCadetMainMenuManager : TrickBehaviour2D
     public void OpenCreditsPopUp()
     {
         MusicManager.Instance.PlayButtonPressedSound();
-        LevelPanelManager lmp = CreditsPopUp.GetComponent<LevelPanelManager>();
+        LevelPanelManager lpm = CreditsPopUp.GetComponent<LevelPanelManager>();
 
         CreditsPopUp.SetActive(true);
-        lmp.OpenPanel();
+        lpm.OpenPanel();
     }
 
     public void CloseCreditsPopUp()

@@ -8,7 +8,7 @@ public class PlanetOffset : TrickBehaviour2D
     #region private properties
 
     private SpriteRenderer _spriteRenderer;
-    private Material _sharedMaterial;
+    private Material _material;
 
     #endregion
 
@@ -24,9 +24,9 @@ public class PlanetOffset : TrickBehaviour2D
         base.Awake();
         _spriteRenderer = GetComponent<SpriteRenderer>();
         // material makes a per-renderer copy, so the tiling and scrolling here do not affect other
-        // objects despite the field name.
-        _sharedMaterial = GetComponent<Renderer>().material;
-        _sharedMaterial.mainTextureScale = Tiling;
+        // objects.
+        _material = GetComponent<Renderer>().material;
+        _material.mainTextureScale = Tiling;
         SetOffset(0, 0);
     }
 
@@ -52,7 +52,7 @@ public class PlanetOffset : TrickBehaviour2D
     {
         var currentOffset = _spriteRenderer.materials[0].GetTextureOffset("_MainTex");
         var newOffset = new Vector2(currentOffset.x + xOffset, currentOffset.y + yOffset);
-        _sharedMaterial.SetTextureOffset("_MainTex", newOffset);
+        _material.SetTextureOffset("_MainTex", newOffset);
 
     }
 
@@ -61,7 +61,7 @@ public class PlanetOffset : TrickBehaviour2D
         // currentOffset is not used; the offset is set outright.
         var currentOffset = _spriteRenderer.sharedMaterial.GetTextureOffset("_MainTex");
         var newOffset = new Vector2(xOffset, yOffset);
-        _sharedMaterial.SetTextureOffset("_MainTex", newOffset);
+        _material.SetTextureOffset("_MainTex", newOffset);
     }
 
     #endregion

@@ -14,7 +14,7 @@ public class RainbowRoad : TrickBehaviour2D {
 
     private List<Transform> _steps;
     private int _stepQty;
-    private int _stepLength;
+    private int _stepsPerColor;
     private int _referenceColorQty;
     private List<Color> _stepColors;
     private int _currentSoundIndex;
@@ -54,12 +54,12 @@ public class RainbowRoad : TrickBehaviour2D {
         // Steps per colour band. It uses integer division, e.g. 23 steps and 4 colours give bands
         // of 5. It divides by zero if ReferenceColors is empty or yields 0 if there are more
         // colours than steps.
-        _stepLength = _stepQty/_referenceColorQty;
+        _stepsPerColor = _stepQty/_referenceColorQty;
         _maxSoundIndex = MusicManager.Instance.XylophoneNotes.Length - 2;
 
-        for (int i = 0; i < _stepQty; i += _stepLength)
+        for (int i = 0; i < _stepQty; i += _stepsPerColor)
         {
-            var index = i/_stepLength;
+            var index = i/_stepsPerColor;
             // When the division leaves remainder steps, the extra band wraps back to the first
             // colour.
             if (index >= _referenceColorQty)
@@ -75,10 +75,10 @@ public class RainbowRoad : TrickBehaviour2D {
             var endColor = ReferenceColors[nextIndex];
             
             // Only RGB is stepped; alpha stays at the road alpha over the whole band.
-            var colorStep = (endColor - startColor)/_stepLength;
+            var colorStep = (endColor - startColor)/_stepsPerColor;
             colorStep.a = 0f;
 
-            for (var j = 0; j < _stepLength; j++)
+            for (var j = 0; j < _stepsPerColor; j++)
             {
                 if (i + j >= _stepQty)
                     break;

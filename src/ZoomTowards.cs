@@ -39,14 +39,14 @@ public class ZoomTowards : TrickBehaviour2D
     }
 
 
-    public void SetZooming(bool value, GameObject zoomTarget, float cameraSpeed)
+    public void SetZooming(bool zoomIn, GameObject zoomTarget, float cameraSpeed)
     {
         SmoothCameraZoomSpeed = cameraSpeed;
         _zoomTarget = zoomTarget;
 		// Adds the target with full horizontal and vertical influence and no transition time.
 		// Every call adds another target.
 		_proCamera2D.AddCameraTarget(_zoomTarget.transform, 1f, 1f, 0f);
-		_zoomIn = value;
+		_zoomIn = zoomIn;
 		_proCamera2D.VerticalFollowSmoothness = 0.1f;
 	}
 }

@@ -86,14 +86,14 @@ namespace UnityEngine
         /// </summary>
         internal static void Refresh(GameObject go)
         {
-            var behaviours = new List<MonoBehaviour>();
-            Refresh(go, behaviours);
+            var scripts = new List<MonoBehaviour>();
+            Refresh(go, scripts);
             // Scripts woken together follow the Script Execution Order, then the hierarchy.
-            foreach (MonoBehaviour mb in behaviours.OrderBy(b => b.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0))
+            foreach (MonoBehaviour mb in scripts.OrderBy(b => b.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0))
                 RefreshBehaviour(mb);
         }
 
-        private static void Refresh(GameObject go, List<MonoBehaviour> behaviours)
+        private static void Refresh(GameObject go, List<MonoBehaviour> scripts)
         {
             if (!IsLive(go)) return;
             bool active = go.activeInHierarchy;
@@ -104,8 +104,8 @@ namespace UnityEngine
                     if (!(c is MonoBehaviour) && !c.destroyed) c.OnActiveChanged(active);
             }
             foreach (Component c in go.components.ToArray())
-                if (c is MonoBehaviour mb) behaviours.Add(mb);
-            foreach (Transform child in go.transform.children.ToArray()) Refresh(child.go, behaviours);
+                if (c is MonoBehaviour mb) scripts.Add(mb);
+            foreach (Transform child in go.transform.children.ToArray()) Refresh(child.go, scripts);
         }
 
         internal static void RefreshBehaviour(MonoBehaviour b)
