@@ -35,7 +35,7 @@ public class BoardTests : HostTest
     #region flippers and tilt
 
     [Fact]
-    public void Job10_FlippersFollowPressesLightsRotateAndASwipeTilts()
+    public void FlippersFollowPressesLightsRotateAndASwipeTilts()
     {
         Play();
         Flipper2d left = Flipper(0), right = Flipper(1);
@@ -136,7 +136,7 @@ public class BoardTests : HostTest
     }
 
     [Fact]
-    public void Job11_ArmLaunchesABallWithTheChargeForceThenLeaves()
+    public void ArmLaunchesABallWithTheChargeForceThenLeaves()
     {
         Play();
         string calls = "";
@@ -229,7 +229,7 @@ public class BoardTests : HostTest
     }
 
     [Fact]
-    public void Job14_TriggersTrackTheBallAndCapItsBounce()
+    public void TriggersTrackTheBallAndCapItsBounce()
     {
         Play();
         var ball = Ball();
@@ -319,7 +319,7 @@ public class BoardTests : HostTest
     }
 
     [Fact]
-    public void Job23_SaverBallShowsForItsDurationWithClawsAndASecondRestartsIt()
+    public void SaverBallShowsForItsDurationWithClawsAndASecondRestartsIt()
     {
         var claw = SaverBallScene();
         Assert.False(PowerPanelController.SaverBallRoot.activeSelf || claw.enabled);

@@ -34,7 +34,7 @@ public class CameraTests : HostTest
     }
 
     [Fact]
-    public void Job07_TransitionOpensZoomsTheBoardInAndPansThenClosingLoadsTheNextScene()
+    public void TransitionOpensZoomsTheBoardInAndPansThenClosingLoadsTheNextScene()
     {
         var zoom = Entrance(true);
         var camera = Camera.main;
@@ -77,7 +77,7 @@ public class CameraTests : HostTest
     }
 
     [Fact]
-    public void Job09_CameraHelpersSetTargetsZoomInFindTheCameraAndBlink()
+    public void CameraHelpersSetTargetsZoomInFindTheCameraAndBlink()
     {
         var camera = Scenes.Camera();
         var balls = Scenes.Go("Balls").AddComponent<BallGenerator2d>();

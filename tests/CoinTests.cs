@@ -31,7 +31,7 @@ public class CoinTests : HostTest
     }
 
     [Fact]
-    public void Job15_CoinsAppearInTurnAddCurrencyAndTheirGroupTellsTheMission()
+    public void CoinsAppearInTurnAddCurrencyAndTheirGroupTellsTheMission()
     {
         LevelTests.Play(3);
         var coins = All<Coin2d>();
@@ -73,7 +73,7 @@ public class CoinTests : HostTest
     }
 
     [Fact]
-    public void Job16_EnergyOrbsAddEnergyAndCoinsOnceAndTheirGroupEnds()
+    public void EnergyOrbsAddEnergyAndCoinsOnceAndTheirGroupEnds()
     {
         LevelTests.Play(0);
         var orbs = Orbs(2);
@@ -94,7 +94,7 @@ public class CoinTests : HostTest
     }
 
     [Fact]
-    public void Job17_AllEnergyOpensTheGateThatTurnsTheBallIntoThree()
+    public void AllEnergyOpensTheGateThatTurnsTheBallIntoThree()
     {
         LevelTests.Play(0);
         var gate = Scenes.Go("MultiBallGate");
@@ -138,7 +138,7 @@ public class CoinTests : HostTest
     }
 
     [Fact]
-    public void Job18_LitLightsRotateOnPressesAndAllThreePayAndClear()
+    public void LitLightsRotateOnPressesAndAllThreePayAndClear()
     {
         LevelTests.Play(0);
         var group = Scenes.Go("LightGroup");

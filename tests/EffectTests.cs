@@ -34,7 +34,7 @@ public class EffectTests : HostTest
     [InlineData("AnimatorEnabler")]
     [InlineData("GameObjectEnabler")]
     [InlineData("PopUpAnimation")]
-    public void Job32_EachTweenAndBlinkerChangesItsTargetOverTime(string script)
+    public void EachTweenAndBlinkerChangesItsTargetOverTime(string script)
     {
         var go = Scenes.Go(script);
         var target = Scenes.Go("Target");
@@ -175,7 +175,7 @@ public class EffectTests : HostTest
     [InlineData("ShootingStars")]
     [InlineData("ProjectileSprite")]
     [InlineData("ParticleSystems")]
-    public void Job33_ParticlesAndTrailsDropLaunchTintAndEnd(string part)
+    public void ParticlesAndTrailsDropLaunchTintAndEnd(string part)
     {
         var go = Scenes.Go(part);
         switch (part)

@@ -92,7 +92,7 @@ public class EnemyTests : HostTest
     }
 
     [Fact]
-    public void Job08_WinningHitSlowsTimeZoomsOnTheEnemyAndRestoresEverything()
+    public void WinningHitSlowsTimeZoomsOnTheEnemyAndRestoresEverything()
     {
         Level(2);
         var zoom = KillCamera();
@@ -181,7 +181,7 @@ public class EnemyTests : HostTest
     }
 
     [Fact]
-    public void Job19_FormationEntersMovesTurnsSpeedsUpBombsAndDies()
+    public void FormationEntersMovesTurnsSpeedsUpBombsAndDies()
     {
         Level(3);
         var group = Group(3, g => { g.Shoots = true; g.TimeToFirstShot = 0f; });
@@ -281,7 +281,7 @@ public class EnemyTests : HostTest
     }
 
     [Fact]
-    public void Job20_PathsPinEnemiesShowUnitsOneByOneAndDrawLines()
+    public void PathsPinEnemiesShowUnitsOneByOneAndDrawLines()
     {
         Level(0);
         var template = Host.MarkAsset(Scenes.Go("CircularPath"));
@@ -356,7 +356,7 @@ public class EnemyTests : HostTest
     }
 
     [Fact]
-    public void Job21_ShotBouncesAndSplattersOnTheBoardAndScoresOnTheShadow()
+    public void ShotBouncesAndSplattersOnTheBoardAndScoresOnTheShadow()
     {
         Level(0);
         var shot = TrickPoolManager.Instance.GetEnemyProjectile(Laser);
@@ -410,7 +410,7 @@ public class EnemyTests : HostTest
     }
 
     [Fact]
-    public void Job22_FreezeStopsEveryEnemyForItsDurationAndWaitsOutTheCooldown()
+    public void FreezeStopsEveryEnemyForItsDurationAndWaitsOutTheCooldown()
     {
         Level(3);
         var group = Group(3, g => { g.Shoots = true; g.TimeToFirstShot = 0f; g.TimeBetweenShots = 0.5f; });

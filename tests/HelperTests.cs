@@ -21,7 +21,7 @@ public class HelperTests : HostTest
     }
 
     [Fact]
-    public void Job34_EachHelperCallReturnsItsResult()
+    public void EachHelperCallReturnsItsResult()
     {
         var camera = Scenes.Camera();
         camera.transform.position = new Vector3(3f, 4f, -10f);

@@ -21,7 +21,7 @@ public class LevelTests : HostTest
     static int StoredStars { get { return PlayerPrefsMapProgressManager.StaticLoadLevelStarsCount(10000); } }
 
     [Fact]
-    public void Job06_LevelLoadsItsPrefabAndBoardsAndKeepsTheBestResult()
+    public void LevelLoadsItsPrefabAndBoardsAndKeepsTheBestResult()
     {
         Play(2);
 
@@ -35,7 +35,7 @@ public class LevelTests : HostTest
     }
 
     [Fact]
-    public void Job24_ScoreAndKillObjectivesShowTheirTextsAndWinTheLevel()
+    public void ScoreAndKillObjectivesShowTheirTextsAndWinTheLevel()
     {
         Play(1, l =>
         {

@@ -51,7 +51,7 @@ public class MapTests : HostTest
     }
 
     [Fact]
-    public void Job29_LevelWonPanelCountsUpAndShowsStarsAndMissions()
+    public void LevelWonPanelCountsUpAndShowsStarsAndMissions()
     {
         Scenes.AddLevelResources(1);
         var level = Resources.Load<GameObject>(LevelResourcesFolder + "/Level10000_1").GetComponent<LevelController>();
@@ -131,7 +131,7 @@ public class MapTests : HostTest
     }
 
     [Fact]
-    public void Job31_ReturningPlayerGetsTheMissionSelectOnALockedMapAndTheEquipStepIsStored()
+    public void ReturningPlayerGetsTheMissionSelectOnALockedMapAndTheEquipStepIsStored()
     {
         PlayerPrefs.SetInt(Tutorial1_ControlsComplete, 1);
         var map = Map();

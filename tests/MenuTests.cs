@@ -39,7 +39,7 @@ public class MenuTests : HostTest
     private static string Status(GameObject popUp) { return popUp.GetComponent<PurchaseResultDialog>().StatusText.text; }
 
     [Fact]
-    public void Job01_SplashVideoFadesPlaysAndLoadsTheNextScene()
+    public void SplashVideoFadesPlaysAndLoadsTheNextScene()
     {
         Host.AddScene("Start", () => { });
         var fade = Scenes.Go("Fade").AddComponent<RawImage>();
@@ -70,7 +70,7 @@ public class MenuTests : HostTest
     [Theory]
     [InlineData(false, "Tutorial", 10000, "PinballCadetBase")]
     [InlineData(true, "Menu", 0, "")]
-    public void Job02_StartScreenSendsNewPlayersToTheTutorialBoard(bool returning, string scene, int level, string baseBoard)
+    public void StartScreenSendsNewPlayersToTheTutorialBoard(bool returning, string scene, int level, string baseBoard)
     {
         Host.AddScene("Tutorial", () => { });
         Host.AddScene("Menu", () => { });
@@ -88,7 +88,7 @@ public class MenuTests : HostTest
     }
 
     [Fact]
-    public void Job03_LaunchLoadsThePreloadedPlaySceneAfterTheClosingOverlay()
+    public void LaunchLoadsThePreloadedPlaySceneAfterTheClosingOverlay()
     {
         var menu = Menu();
         Host.PressKey(KeyCode.Escape);
@@ -118,7 +118,7 @@ public class MenuTests : HostTest
     }
 
     [Fact]
-    public void Job04_MenuPopUpsOpenAndCloseAndTheLinksOpen()
+    public void MenuPopUpsOpenAndCloseAndTheLinksOpen()
     {
         var menu = Menu();
         var popUps = new (Action open, Action close, GameObject popUp)[]
@@ -156,7 +156,7 @@ public class MenuTests : HostTest
     }
 
     [Fact]
-    public void Job05_CreditLabelsFollowTheInventoryAndThePopUpClosesOnInfiniteCredits()
+    public void CreditLabelsFollowTheInventoryAndThePopUpClosesOnInfiniteCredits()
     {
         var hud = Scenes.Go("Hud");
         Scenes.Music(hud);
@@ -199,7 +199,7 @@ public class MenuTests : HostTest
     }
 
     [Fact]
-    public void Job30_RewardedVideoRefillsCreditsAndLaunches()
+    public void RewardedVideoRefillsCreditsAndLaunches()
     {
         PlayerPrefs.SetInt(Tutorial1_ControlsComplete, 1);
         var menu = Menu();

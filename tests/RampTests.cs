@@ -39,7 +39,7 @@ public class RampTests : HostTest
     }
 
     [Fact]
-    public void Job12_RampsLiftTheBallAndExitsBringItDown()
+    public void RampsLiftTheBallAndExitsBringItDown()
     {
         var ball = Ball();
         Host.Touch(ball, Trigger<Ramp>().gameObject);
@@ -94,7 +94,7 @@ public class RampTests : HostTest
     }
 
     [Fact]
-    public void Job13_RainbowRoadRampSlidesInLightsUpAndGoesBack()
+    public void RainbowRoadRampSlidesInLightsUpAndGoesBack()
     {
         var ball = Ball();
         var notes = Enumerable.Range(0, 5).Select(i => Scenes.Clip("note" + i)).ToArray();

@@ -13,7 +13,7 @@ public class ScoreTests : HostTest
     }
 
     [Fact]
-    public void Job25_ScoreAddsUpFloatsItsDigitsAndKeepsTheHighScore()
+    public void ScoreAddsUpFloatsItsDigitsAndKeepsTheHighScore()
     {
         LevelTests.Play(0);
         var manager = ScoreManager.Instance;
@@ -52,7 +52,7 @@ public class ScoreTests : HostTest
     }
 
     [Fact]
-    public void Job28_StatisticsFillEveryLabel()
+    public void StatisticsFillEveryLabel()
     {
         string[] stats = { "HighScore", "TotalEnergy", "TotalStars", "TotalTargets", "TotalSeats", "TotalBoxes", "TotalPoints",
             "HighScoreWithoutContinues", "CollectEnergy", "CollectStars", "HitTargets", "ClearTheater", "ActivateMultiball",

@@ -67,7 +67,7 @@ public class ShopTests : HostTest
     }
 
     [Fact]
-    public void Job26_ShopListsUnlockedPowerUpsAndEquipsThemIntoSlots()
+    public void ShopListsUnlockedPowerUpsAndEquipsThemIntoSlots()
     {
         Shop();
         StarLevels(2);
@@ -171,7 +171,7 @@ public class ShopTests : HostTest
     }
 
     [Fact]
-    public void Job27_LeaderboardFillsItsPagesAndTheScoreListItsRows()
+    public void LeaderboardFillsItsPagesAndTheScoreListItsRows()
     {
         var board = Leaderboard();
         Assert.Equal(0, ShownPage(board));

@@ -1,4 +1,4 @@
-// The host's part, not Unity's API: the example, the tests and anyone trying a job drive the game through it (frames, contacts, scenes, prefabs, input).
+// The host's part, not Unity's API: the example and the tests drive the game through it (frames, contacts, scenes, prefabs, input).
 using System;
 using System.Collections.Generic;
 
